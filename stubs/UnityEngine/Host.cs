@@ -1,0 +1,130 @@
+// Not Unity's API: the stand-in engine's host calls, with which a console program or a test does
+// Unity's part: it registers the scenes, opens one, steps frames and sends keys, clicks and drags.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static class Host
+    {
+        public static bool QuitRequested => Application.sQuit;
+        public static int Errors => World.Errors;
+
+        // A fresh world: no objects, time 0, and saved preferences kept in the given folder.
+        public static void Reset(string persistentDataPath)
+        {
+            World.Reset();
+            Time.Reset();
+            Resources.Reset();
+            PlayerPrefs.Reset();
+            SceneManager.Reset();
+            Application.persistentDataPath = persistentDataPath;
+            Application.sQuit = false;
+            Random.InitState(0);
+        }
+
+        public static void AddScene(string name, Action build) => SceneManager.BuildList.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build));
+        public static void OpenScene(string name) => SceneManager.Load(name);
+        public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) World.Step(); }
+        public static void Wait(float seconds) => Step(Math.Max(1, (int)Math.Ceiling(seconds / Time.Step - 1e-3)));
+        public static void PressKey(KeyCode key) { Input.Press(key); Step(); }
+
+        // The active object of that name drawn last (the topmost), without making a placeholder.
+        public static GameObject FindActive(string name) => World.AllObjects(false).LastOrDefault(g => g.name == name);
+
+        static GameObject Target(string name, out string why)
+        {
+            GameObject go = FindActive(name);
+            Graphic graphic = go == null ? null : go.GetComponents<Graphic>().FirstOrDefault();
+            why = go == null ? "no active object '" + name + "'"
+                : graphic == null || !graphic.enabled || !graphic.raycastTarget ? "'" + name + "' takes no pointer" : null;
+            return why == null ? go : null;
+        }
+
+        static void Send(GameObject target, EventTriggerType type, PointerEventData data)
+        {
+            for (Transform t = target.transform; t != null; t = t.parent)
+            {
+                bool handled = false;
+                foreach (EventTrigger trigger in t.gameObject.GetComponents<EventTrigger>().Where(e => e.enabled))
+                {
+                    handled = true;
+                    trigger.Handle(type, data);
+                }
+                if (type == EventTriggerType.PointerClick)
+                    foreach (Button button in t.gameObject.GetComponents<Button>().Where(b => b.enabled && b.interactable))
+                    {
+                        handled = true;
+                        button.onClick.Invoke();
+                    }
+                if (handled) return;
+            }
+        }
+
+        public static string Click(string name)
+        {
+            GameObject go = Target(name, out string why);
+            if (go == null) return why;
+            Input.mousePosition = go.transform.position;
+            var data = new PointerEventData { pointerPress = go, pointerEnter = go, rawPointerPress = go, position = go.transform.position, pressPosition = go.transform.position, pressEventCamera = Camera.main };
+            Send(go, EventTriggerType.PointerDown, data);
+            Send(go, EventTriggerType.PointerUp, data);
+            Send(go, EventTriggerType.PointerClick, data);
+            Step();
+            return null;
+        }
+
+        public static string Drag(string name, float x, float y)
+        {
+            GameObject go = Target(name, out string why);
+            if (go == null) return why;
+            Vector2 start = go.transform.position, end = new Vector2(x, y);
+            var data = new PointerEventData { pointerPress = go, pointerDrag = go, pointerEnter = go, position = start, pressPosition = start, pressEventCamera = Camera.main, dragging = true };
+            Input.mousePosition = start;
+            Send(go, EventTriggerType.PointerDown, data);
+            Send(go, EventTriggerType.BeginDrag, data);
+            const int steps = 5;
+            for (int i = 1; i <= steps; i++)
+            {
+                Step();
+                Vector2 p = Vector2.Lerp(start, end, i / (float)steps);
+                data.delta = p - data.position;
+                data.position = p;
+                Input.mousePosition = p;
+                Send(go, EventTriggerType.Drag, data);
+            }
+            Send(go, EventTriggerType.EndDrag, data);
+            Send(go, EventTriggerType.PointerUp, data);
+            Step();
+            return null;
+        }
+
+        // A public method of a component on the named object, as a scene's button event would call it.
+        public static string Call(string objectName, string method, string argument)
+        {
+            GameObject go = FindActive(objectName);
+            if (go == null) return "no active object '" + objectName + "'";
+            int count = argument == null ? 0 : 1;
+            foreach (Component c in go.mComponents.ToList())
+            {
+                MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == count);
+                if (m == null) continue;
+                object[] args = null;
+                if (count == 1)
+                {
+                    Type pt = m.GetParameters()[0].ParameterType;
+                    args = new[] { pt.IsEnum ? Enum.Parse(pt, argument) : Convert.ChangeType(argument, pt, System.Globalization.CultureInfo.InvariantCulture) };
+                }
+                World.Call(c, () => m.Invoke(c, args));
+                Step();
+                return null;
+            }
+            return "no public method " + method + " on '" + objectName + "'";
+        }
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for the Unity engine (UnityEngine): Transform and RectTransform, positions kept without rotation maths.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform mParent;
+        internal readonly List<Transform> mChildren = new List<Transform>();
+        public Vector3 localPosition;
+        public Vector3 localScale = Vector3.one;
+        public Vector3 localEulerAngles;
+
+        public Transform parent { get { return mParent; } set { SetParent(value); } }
+        public Transform root => mParent == null ? this : mParent.root;
+        public int childCount => mChildren.Count;
+        public Transform GetChild(int index) => mChildren[index];
+        public IEnumerator GetEnumerator() => new List<Transform>(mChildren).GetEnumerator();
+
+        public Vector3 position
+        {
+            get { return mParent == null ? localPosition : mParent.position + localPosition; }
+            set { localPosition = mParent == null ? value : value - mParent.position; }
+        }
+        public Vector3 eulerAngles
+        {
+            get { return mParent == null ? localEulerAngles : mParent.eulerAngles + localEulerAngles; }
+            set { localEulerAngles = mParent == null ? value : value - mParent.eulerAngles; }
+        }
+        public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
+        public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
+
+        public void SetParent(Transform newParent) => SetParent(newParent, true);
+        public void SetParent(Transform newParent, bool worldPositionStays)
+        {
+            Vector3 pos = position, angles = eulerAngles;
+            GameObject go = gameObject;
+            bool inWorld = root.gameObject.mInWorld;
+            if (mParent != null) mParent.mChildren.Remove(this);
+            else World.Roots.Remove(go);
+            bool wasActive = go.activeInHierarchy;
+            mParent = newParent;
+            if (newParent != null)
+            {
+                newParent.mChildren.Add(this);
+                go.mInWorld = newParent.gameObject.mInWorld;
+            }
+            else if (go.mInWorld = inWorld) World.Roots.Add(go);
+            if (worldPositionStays) { position = pos; eulerAngles = angles; }
+            if (wasActive != go.activeInHierarchy) World.ActivationChanged(go, !wasActive);
+        }
+
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+            {
+                t = t.mChildren.Find(c => c.name == part && !c.mDestroyed);
+                if (t == null) return null;
+            }
+            return t;
+        }
+        public bool IsChildOf(Transform other) => this == other || (mParent != null && mParent.IsChildOf(other));
+        public int GetSiblingIndex() => mParent == null ? World.Roots.IndexOf(gameObject) : mParent.mChildren.IndexOf(this);
+        public void SetSiblingIndex(int index)
+        {
+            if (mParent == null) return;
+            mParent.mChildren.Remove(this);
+            mParent.mChildren.Insert(Mathf.Clamp(index, 0, mParent.mChildren.Count), this);
+        }
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void Translate(Vector3 translation) => localPosition += translation;
+        public void Rotate(Vector3 eulers) => localEulerAngles += eulers;
+        public void Rotate(Vector3 axis, float angle) => localEulerAngles += axis * angle;
+        public void Rotate(float x, float y, float z) => localEulerAngles += new Vector3(x, y, z);
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        public Vector2 sizeDelta = new Vector2(100, 100);
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 anchoredPosition
+        {
+            get { return localPosition; }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+    }
+}
