@@ -917,7 +917,8 @@ public class GameManager : Singleton<GameManager>
         {
             Right,
             TotemIn,
-            Left
+            Left,
+            None
         }
     }
     public Screen52State screen52State = new Screen52State();

@@ -1,8 +1,9 @@
 using UnityEngine;
-using FenvoVan.Util;
 using UnityEngine.UI;
 
-public class HintCircleScript : MonoBehaviour {
+public class HintCircleScript : BHintsBase {
+	public override void ShowHintCircle(float delay, int arrowTypeId) { ShowHintCircle(delay); }
+	public override void HideAndDestroyHint(bool immediately) { HideAndDestroyHintCircle(immediately); }
 	static float FADE_TIME = 0.3f;
 	static float ROTATE_SPEED = 100f;
 	

@@ -194,8 +194,8 @@ public class OpeningScreenManager : ScreenBaseScript {
         }
 
         // music
-        mSoundOnPressImage.SetActive(GameManager.Instance.playerData.general.mSoundsEnabled);
-        mSoundOffPressImage.SetActive(!GameManager.Instance.playerData.general.mSoundsEnabled);
+        mSoundOnPressImage.SetActive(GameManager.Instance.playerData.general.soundsEnabled);
+        mSoundOffPressImage.SetActive(!GameManager.Instance.playerData.general.soundsEnabled);
 
         // Paired with the removal in OnPrepareToCloseScreen. Both run once per visit, so the
         // handler is never attached twice.
@@ -293,7 +293,7 @@ public class OpeningScreenManager : ScreenBaseScript {
         AnalyticsUtils.Instance.SendButtonClicked(gameObject.name, AnalyticsUtils.BUTTON__PLAY);
         SendScreenFinishedEvent(false);
 
-        string lAnalyticsTag = AnalyticsUtils.OPENING_SCREEN__NEW_GAME;
+        int lAnalyticsTag = AnalyticsUtils.OPENING_SCREEN__NEW_GAME;
         long lDataFromPrev = 0;
 
         SendGameFlowEventWithCheck(lAnalyticsTag, lDataFromPrev);
@@ -702,7 +702,7 @@ public class OpeningScreenManager : ScreenBaseScript {
     public void OnUISoundOnPressed() {
         mSoundOnPressImage.SetActive(false);
         mSoundOffPressImage.SetActive(true);
-        GameManager.Instance.playerData.general.mSoundsEnabled = false;
+        GameManager.Instance.playerData.general.soundsEnabled = false;
         GameManager.Instance.SaveData();
         AudioManager.Instance.StopBackgroundMusic();
     }
@@ -713,7 +713,7 @@ public class OpeningScreenManager : ScreenBaseScript {
     public void OnUISoundOffPressed() {
         mSoundOnPressImage.SetActive(true);
         mSoundOffPressImage.SetActive(false);
-        GameManager.Instance.playerData.general.mSoundsEnabled = true;
+        GameManager.Instance.playerData.general.soundsEnabled = true;
         GameManager.Instance.SaveData();
         AudioManager.Instance.PlayBackgroundMusicScreen(-1);
     }

@@ -123,7 +123,7 @@ public class PauseMenuScript : MonoBehaviour
         mWaitingImagePanel.SetActive(false);
 
 
-        mSoundImage.sprite = !Singleton<GameManager>.Instance.playerData.general.mSoundsEnabled ? mSoundOffSprite : mSoundOnSprite;
+        mSoundImage.sprite = !Singleton<GameManager>.Instance.playerData.general.soundsEnabled ? mSoundOffSprite : mSoundOnSprite;
 
         mBehindHintsPanel = GameObject.Find("BehideHintsPanel").GetComponent<Image>();
         mBehindHintsPanel.enabled = false;
@@ -161,7 +161,7 @@ public class PauseMenuScript : MonoBehaviour
         GeneralUtilsScript.ReplaceLocalizedText("HintReminderText", LangScript.getString("PAUSE_MENU__DONT_FORGET_HINTS"));
         GeneralUtilsScript.ReplaceLocalizedText("SelfieText", LangScript.getString("FB_SHARE__SELFIE"));
 
-        mSoundText.text = !Singleton<GameManager>.Instance.playerData.general.mSoundsEnabled ? mSoundOffText : mSoundOnText;
+        mSoundText.text = !Singleton<GameManager>.Instance.playerData.general.soundsEnabled ? mSoundOffText : mSoundOnText;
     }
 
     
@@ -264,9 +264,9 @@ public class PauseMenuScript : MonoBehaviour
 
     public void OnSoundPressed()
     {
-        Singleton<GameManager>.Instance.playerData.general.mSoundsEnabled = !Singleton<GameManager>.Instance.playerData.general.mSoundsEnabled;
+        Singleton<GameManager>.Instance.playerData.general.soundsEnabled = !Singleton<GameManager>.Instance.playerData.general.soundsEnabled;
         Singleton<GameManager>.Instance.SaveData();
-        if (!Singleton<GameManager>.Instance.playerData.general.mSoundsEnabled)
+        if (!Singleton<GameManager>.Instance.playerData.general.soundsEnabled)
         {
             Singleton<AudioManager>.Instance.PauseAllSounds();
             Singleton<AudioManager>.Instance.StopBackgroundMusic();
@@ -276,8 +276,8 @@ public class PauseMenuScript : MonoBehaviour
             Singleton<AudioManager>.Instance.ContinueBackgroundMusicScreen();
         }
 
-        mSoundText.text = !Singleton<GameManager>.Instance.playerData.general.mSoundsEnabled ? mSoundOffText : mSoundOnText;
-        mSoundImage.sprite = !Singleton<GameManager>.Instance.playerData.general.mSoundsEnabled ? mSoundOffSprite : mSoundOnSprite;
+        mSoundText.text = !Singleton<GameManager>.Instance.playerData.general.soundsEnabled ? mSoundOffText : mSoundOnText;
+        mSoundImage.sprite = !Singleton<GameManager>.Instance.playerData.general.soundsEnabled ? mSoundOffSprite : mSoundOnSprite;
     }
 
     public void OnMenuPressed()

@@ -11,7 +11,7 @@ public class Screen52BookCanvasScript : MonoBehaviour {
     public Button LeftButton;
     public Button RightButton;
 
-    private Screen6Manager.BookClosedDelegate mBookCloseDelegate;
+    private Screen52Manager.BookClosedDelegate mBookCloseDelegate;
 
     void Start() {
         mBookContainer = GameObject.Find("BookContainer");
@@ -82,7 +82,7 @@ public class Screen52BookCanvasScript : MonoBehaviour {
         PopOut();
     }
 
-    public void SetOnBookClosed(Screen6Manager.BookClosedDelegate bookCloseDelegate) {
+    public void SetOnBookClosed(Screen52Manager.BookClosedDelegate bookCloseDelegate) {
         mBookCloseDelegate = bookCloseDelegate;
     }
 }

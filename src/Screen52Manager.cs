@@ -12,6 +12,8 @@ using DG.Tweening;
 /// </summary>
 public class Screen52Manager : ScreenBaseScript
 {
+	public delegate void BookClosedDelegate();
+
 
 	private enum SCREEN_STATE
 	{

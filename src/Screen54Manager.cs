@@ -95,7 +95,7 @@ public class Screen54Manager : ScreenBaseScript
                 // The cart object is hidden while "boss_in" plays in the Open state, so it must be
                 // shown again before its entry clip starts.
                 mCartGAFMovieClip.transform.gameObject.SetActive(true);
-                mCartGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                mCartGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                 mCartGAFMovieClip.setSequence("cart_1", false);
                 SetState(SCREEN_STATE.EnterRight);
             }
@@ -203,7 +203,7 @@ public class Screen54Manager : ScreenBaseScript
                 // The cart clip was hidden while the hero's clip showed the hooking, so it is
                 // shown again already docked.
                 mCartGAFMovieClip.transform.gameObject.SetActive(true);
-                mCartGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                mCartGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                 mCartGAFMovieClip.setSequence("cart_idle2", false);
 
                 Singleton<GameManager>.Instance.screen54State.cartDocking = true;
@@ -288,17 +288,17 @@ public class Screen54Manager : ScreenBaseScript
         // yet.
         Coin2.SetActive(Singleton<GameManager>.Instance.screen54State.isDoorOpen && !Singleton<GameManager>.Instance.screen54State.tookCoin2);
 
-        mCloudsGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Loop;
+        mCloudsGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Loop;
         mCloudsGAFMovieClip.setSequence("Default", true);
 
         if (Singleton<GameManager>.Instance.screen54State.cartDocking)
         {
-            mCartGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+            mCartGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
             mCartGAFMovieClip.setSequence("cart_idle2", false);
         }
         else
         {
-            mCartGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+            mCartGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
             mCartGAFMovieClip.setSequence("cart_idle1", false);
         }
 
@@ -345,7 +345,7 @@ public class Screen54Manager : ScreenBaseScript
                     // again.
                     mCartGAFMovieClip.transform.gameObject.SetActive(false);
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("boss_in", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_boss_in);
                     SendGameFlowEventWithCheck(AnalyticsUtils.FLOW__SCREEN54__ENTER);
@@ -356,7 +356,7 @@ public class Screen54Manager : ScreenBaseScript
                 {
                     ShowONGoingAnimation();
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("right_to_idle1", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_right_to_idle1);
                 }
@@ -370,7 +370,7 @@ public class Screen54Manager : ScreenBaseScript
                     // hidden while the hero clip shows the ride.
                     mCartGAFMovieClip.transform.gameObject.SetActive(false);
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("in_right", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_in_right);
                 }
@@ -380,7 +380,7 @@ public class Screen54Manager : ScreenBaseScript
                 {
                     HideOnGoingAnimation();
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Loop;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Loop;
                     mHeroGAFMovieClip.setSequence("idle1", true);
 
                     mUIOutRight     .SetActive(true);
@@ -400,7 +400,7 @@ public class Screen54Manager : ScreenBaseScript
                 {
                     HideOnGoingAnimation();
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Loop;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Loop;
                     mHeroGAFMovieClip.setSequence("idle_2", true);
 
                     mUIOutRight     .SetActive(true);
@@ -416,7 +416,7 @@ public class Screen54Manager : ScreenBaseScript
                 {
                     HideOnGoingAnimation();
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Loop;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Loop;
                     mHeroGAFMovieClip.setSequence("cart_idle", true);
 
                     mUIOutLeft.SetActive(true);
@@ -429,10 +429,10 @@ public class Screen54Manager : ScreenBaseScript
                 {
                     mCartGAFMovieClip.transform.gameObject.SetActive(true);
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Loop;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Loop;
                     mHeroGAFMovieClip.setSequence("idle1", true);
 
-                    mCartGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mCartGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mCartGAFMovieClip.setSequence("cart_1", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_cart_1);
                 }
@@ -444,7 +444,7 @@ public class Screen54Manager : ScreenBaseScript
 
                     Manuela.SetActive(false);
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("manuela", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_manuela);
                     SendGameFlowEventWithCheck(AnalyticsUtils.FLOW__SCREEN54__TAKE_MANUELA);
@@ -457,7 +457,7 @@ public class Screen54Manager : ScreenBaseScript
 
                     Coin1.SetActive(false);
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("coin_pick", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_coin_pick);
                     SendGameFlowEventWithCheck(AnalyticsUtils.FLOW__SCREEN54__TAKE_COIN1);
@@ -485,7 +485,7 @@ public class Screen54Manager : ScreenBaseScript
 
                         SetPicHintActive(false);
 
-                        Singleton<ScreensManager>.Instance.ShowHintButtons(false);
+                        Singleton<ScreensManager>.Instance.ShowHintButtons(false, false);
 
                         Singleton<AudioManager>.Instance.PlayGeneralSound(AudioManager.Sound_general_popin);
                     }
@@ -493,7 +493,7 @@ public class Screen54Manager : ScreenBaseScript
                     {
                         Coin2.SetActive(false);
 
-                        mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                        mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                         mHeroGAFMovieClip.setSequence("coin_door", true);
                         Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_coin_door);
                         SendGameFlowEventWithCheck(AnalyticsUtils.FLOW__SCREEN54__TAKE_COIN2);
@@ -505,7 +505,7 @@ public class Screen54Manager : ScreenBaseScript
                 {
                     ShowONGoingAnimation();
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("idle1_to_idle2", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_idle1_to_idle2);
                 }
@@ -515,7 +515,7 @@ public class Screen54Manager : ScreenBaseScript
                 {
                     ShowONGoingAnimation();
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("idle2_to_idle1", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_idle2_to_idle1);
                 }
@@ -533,26 +533,26 @@ public class Screen54Manager : ScreenBaseScript
                         // the "cart_rope_hook" end handler shows it again docked.
                         mCartGAFMovieClip.transform.gameObject.SetActive(false);
 
-                        mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                        mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                         mHeroGAFMovieClip.setSequence("cart_rope_hook", true);
                         Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_cart_rope_hook);
                         SendGameFlowEventWithCheck(AnalyticsUtils.FLOW__SCREEN54__CART_DOCKING);
                     }
                     else if (Singleton<ItemsManager>.Instance.HaveItem (ItemsManager.GAME_ITEMS.S53_Hook) && !Singleton<ItemsManager>.Instance.HaveItem (ItemsManager.GAME_ITEMS.S53_Rope))
                     {
-                        mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                        mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                         mHeroGAFMovieClip.setSequence("cart_try_hook", true);
                         Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_cart_try_hook);
                     }
                     else if (!Singleton<ItemsManager>.Instance.HaveItem (ItemsManager.GAME_ITEMS.S53_Hook) && Singleton<ItemsManager>.Instance.HaveItem (ItemsManager.GAME_ITEMS.S53_Rope))
                     {
-                        mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                        mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                         mHeroGAFMovieClip.setSequence("cart_rope", true);
                         Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_cart_rope);
                     }
                     else if (!Singleton<ItemsManager>.Instance.HaveItem (ItemsManager.GAME_ITEMS.S53_Hook) && !Singleton<ItemsManager>.Instance.HaveItem (ItemsManager.GAME_ITEMS.S53_Rope))
                     {
-                        mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                        mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                         mHeroGAFMovieClip.setSequence("cart_try", true);
                         Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_cart_try);
                     }
@@ -565,7 +565,7 @@ public class Screen54Manager : ScreenBaseScript
 
                     mCartGAFMovieClip.transform.gameObject.SetActive(false);
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("cart_in2", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_cart_in2);
                 }
@@ -579,13 +579,13 @@ public class Screen54Manager : ScreenBaseScript
                     // switch, and picks the walk-out clip for the spot the hero is leaving.
                     if (mState == SCREEN_STATE.IdleRight)
                     {
-                        mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                        mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                         mHeroGAFMovieClip.setSequence("idle1_to_right", true);
                         Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_idle1_to_right);
                     }
                     else
                     {
-                        mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                        mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                         mHeroGAFMovieClip.setSequence("idle2_to_right", true);
                         Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_idle2_to_right);
                     }
@@ -596,7 +596,7 @@ public class Screen54Manager : ScreenBaseScript
                 {
                     ShowONGoingAnimation();
 
-                    mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+                    mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("cart_out", true);
                     Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_cart_out);
                 }
@@ -632,7 +632,7 @@ public class Screen54Manager : ScreenBaseScript
         {
             Singleton<GameManager>.Instance.screen54State.solvedSafe = true;
 
-            mHeroGAFMovieClip.settings.wrapMode = GAF.Core.GAFWrapMode.Once;
+            mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
             mHeroGAFMovieClip.setSequence("idle2_door", true);
             Singleton<AudioManager>.Instance.PlaySound(AudioManager.Sound_s54_sky_4_idle2_door);
         }

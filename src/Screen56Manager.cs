@@ -341,7 +341,7 @@ public class Screen56Manager : ScreenBaseScript
                 mTapeGAFMovieClip.gameObject.SetActive(false);
             }
 
-            if (Singleton<GameManager>.Instance.screen56State.enterFrom == GameManager.Screen55State.EnterFromEnum.Right)
+            if (Singleton<GameManager>.Instance.screen56State.enterFrom == GameManager.Screen56State.EnterFromEnum.Right)
             {
                 SetState(SCREEN_STATE.HeroEnterRight);
             }

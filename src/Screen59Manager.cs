@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using GAF.Core;
 using GAFInternal.Core;
-using BRANELIAToolbox;
 using UnityEngine;
 
 //---------------------------------------------------------------------------------------

@@ -1,6 +1,7 @@
 using UnityEngine;
 using GAF.Core;
 using GAF.Assets;
+using GAFInternal.Core;
 using System;
 
 /// <summary>

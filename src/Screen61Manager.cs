@@ -2,6 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using GAF.Core;
 using GAF.Assets;
+using GAFInternal.Core;
 using System;
 
 /// <summary>

@@ -22,14 +22,26 @@ namespace UnityEngine
             Resources.Reset();
             PlayerPrefs.Reset();
             SceneManager.Reset();
+            Resources.Prefabs.Clear();
             Application.persistentDataPath = persistentDataPath;
             Application.sQuit = false;
             Random.InitState(0);
         }
 
+        // What a prefab of the game's Resources holds, made when it is first loaded.
+        public static void AddPrefab(string path, Action<GameObject> fill) => Resources.Prefabs[path] = fill;
         public static void AddScene(string name, Action build) => SceneManager.BuildList.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build));
         public static void OpenScene(string name) => SceneManager.Load(name);
-        public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) World.Step(); }
+        // Each frame runs as a task on the frame scheduler, so continuations made in it come back to the loop.
+        public static void Step(int frames = 1)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                var frame = new System.Threading.Tasks.Task(World.Step);
+                frame.RunSynchronously(World.Scheduler);
+                if (frame.IsFaulted) throw frame.Exception.InnerException;
+            }
+        }
         public static void Wait(float seconds) => Step(Math.Max(1, (int)Math.Ceiling(seconds / Time.Step - 1e-3)));
         public static void PressKey(KeyCode key) { Input.Press(key); Step(); }
 

@@ -48,6 +48,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> sCache = new Dictionary<string, Object>();
+        internal static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
         // The game's own files are read from the Resources folder beside the program; what has no file is a blank asset.
         internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
         internal static void Reset() => sCache.Clear();
@@ -70,6 +71,7 @@ namespace UnityEngine
             {
                 var prefab = new GameObject(name, false);
                 prefab.AddComponent<UI.Image>();
+                if (Prefabs.TryGetValue(path, out Action<GameObject> fill)) fill(prefab);
                 asset = prefab;
             }
             else if (typeof(Component).IsAssignableFrom(type))

@@ -5,11 +5,32 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
+    // Runs task continuations (ContinueWith) on the frame loop, as the game's callbacks expect.
+    internal sealed class FrameScheduler : TaskScheduler
+    {
+        readonly List<Task> mQueue = new List<Task>();
+        protected override void QueueTask(Task task) { lock (mQueue) mQueue.Add(task); }
+        protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => !taskWasPreviouslyQueued && TryExecuteTask(task);
+        protected override IEnumerable<Task> GetScheduledTasks() { lock (mQueue) return mQueue.ToArray(); }
+        internal void RunQueued()
+        {
+            Task[] run;
+            lock (mQueue) { run = mQueue.ToArray(); mQueue.Clear(); }
+            foreach (Task t in run)
+            {
+                TryExecuteTask(t);
+                if (t.IsFaulted) { World.Errors++; Debug.LogError(t.Exception.InnerException); }
+            }
+        }
+    }
+
     internal static class World
     {
+        internal static readonly FrameScheduler Scheduler = new FrameScheduler();
         internal class Pending { public MonoBehaviour Owner; public string Method; public float At; }
 
         internal const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -163,6 +184,7 @@ namespace UnityEngine
             }
             foreach (Coroutine c in Coroutines.ToList())
                 if (!c.mDone && Ready(c)) Advance(c);
+            Scheduler.RunQueued();
             foreach (MonoBehaviour m in monos)
                 if (m.mStarted && m.isActiveAndEnabled && !m.mDestroyed) Send(m, "LateUpdate");
             foreach (Coroutine c in Coroutines.Where(x => !x.mDone && x.mWait is WaitForEndOfFrame).ToList())
