@@ -17,6 +17,10 @@ public class FBUtils : Singleton<FBUtils>
         {
             FB.Init(FB.ActivateApp);
         }
+        else
+        {
+            FB.ActivateApp();
+        }
     }
 
     public bool IsInitialized()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 // The stand-in engine is one world for the process: tests run one at a time.
@@ -15,14 +16,42 @@ public abstract class GameTestBase : IDisposable
     protected GameTestBase()
     {
         Console.SetOut(mLog);
+        Environment.SetEnvironmentVariable("ANDROID_PERMISSION_REFUSED", null);
+        Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG", null);
         GameHost.Setup(DataPath);
     }
 
     protected string Log => mLog.ToString();
 
+    // Opens a scene as the start command does, in a fresh world that keeps this test's save folder.
+    protected void Start(string scene = "Scene1")
+    {
+        GameHost.Setup(DataPath);
+        GameHost.Open(scene);
+    }
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string command in commands) Assert.Null(GameHost.Run(command));
+    }
+
+    protected static GameObject Find(string name) => Host.FindActive(name);
+
+    protected void AssertInOrder(params string[] lines)
+    {
+        int at = 0;
+        foreach (string line in lines)
+        {
+            int found = Log.IndexOf(line, at, StringComparison.Ordinal);
+            Assert.True(found >= 0, "missing after position " + at + ": " + line);
+            at = found + line.Length;
+        }
+    }
+
     public void Dispose()
     {
         Console.SetOut(mOut);
+        Assert.Equal(0, Host.Errors);
         if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
     }
 }

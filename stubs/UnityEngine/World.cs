@@ -45,6 +45,12 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            foreach (GameObject root in Roots)
+                foreach (GameObject g in Tree(root, true).ToList())
+                {
+                    g.mDestroyed = true;
+                    foreach (Component c in g.mComponents) c.mDestroyed = true;
+                }
             Roots = new List<GameObject>();
             Coroutines = new List<Coroutine>();
             Invokes = new List<Pending>();
