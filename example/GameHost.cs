@@ -1,6 +1,7 @@
 // The console host: registers Scene1..Scene32 in build order, makes what each scene holds (the
 // start object and a root object per screen), and runs typed commands on the stand-in engine.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -21,6 +22,25 @@ public static class GameHost
         "BHints/BHintArrow=BHintsBase", "BHints/BHintCircle=HintCircleScript", "open_close_baked=GAF.Core.GAFBakedMovieClip",
         "GameAnalytics=GameAnalyticsSDK.GameAnalytics", "Screen53PhoneCanvas=Screen53PhoneScript", "Book52Canvas=Screen52BookCanvasScript",
         "Screen53SodukoCanvas=Screen53SodukoScript", "Screen54SafeCanvas=Screen54SafeScript",
+    };
+
+    // The hotspots each screen's canvas holds (objects named "UI…").
+    static readonly Dictionary<string, string> Hotspots = new Dictionary<string, string>
+    {
+        { "Screen7Manager", "UIDoorLeftImage UIDoorOOOImage UIDoorRightImage UIScrewDriverImage UI_ALExitLeftImage" },
+        { "Screen10Manager", "UI_AD10GoDownImage UI_AL10GoLeftImage UI_AR10GoRightImage" },
+        { "Screen42Manager", "UI_42BoatLeftSeat1Image UI_42BoatLeftSeat2Image UI_42BoatRightSeat1Image UI_42BoatRightSeat2Image UI_42LeftBoss1Image UI_42LeftBoss2Image UI_42LeftBoss3Image UI_42LeftHero1Image UI_42LeftHero2Image UI_42LeftHero3Image UI_42RightBoss1Image UI_42RightBoss2Image UI_42RightBoss3Image UI_42RightHero1Image UI_42RightHero2Image UI_42RightHero3Image" },
+        { "Screen50Manager", "UI_50BButton UI_50BTable UI_50Boss UI_50ExitHandleMode UI_50Flower UI_50Out UI_50SpeedClose UI_50Window" },
+        { "Screen51Manager", "UI_51Coin1 UI_51Coin2 UI_51ElevatorButton UI_51Hook UI_51Out UI_51Totem" },
+        { "Screen52Manager", "UI_52Book UI_52Clock UI_52Coin1 UI_52Coin2 UI_52ExitClock UI_52Handle UI_52OutLeft UI_52OutRight UI_52TotemHandle" },
+        { "Screen53Manager", "UI_53Coin2 UI_53Cumb UI_53CumbCoin UI_53OutLeft UI_53OutRight UI_53Ratach UI_53Rope" },
+        { "Screen54Manager", "UI_54CartDocking UI_54CartInAir UI_54Coin1 UI_54Door UI_54Manuela UI_54OutLeft UI_54OutRight" },
+        { "Screen55Manager", "UI_55Pilpel" },
+        { "Screen56Manager", "UI_56AChips UI_56ACock UI_56Apple UI_56ExitLeft UI_56ExitRight UI_56Melon UI_56Pear UI_56Tape" },
+        { "Screen57Manager", "UI_57Boss UI_57OutLeft UI_57OutRight" },
+        { "Screen59Manager", "UI_59Flower1 UI_59Flower2 UI_59Flower3 UI_59Gate" },
+        { "Screen60Manager", "UI_60Balloon UI_60BalloonInAir UI_60Fog UI_60RedLight" },
+        { "Screen61Manager", "UI_61Finish UI_61Flower1 UI_61Flower2 UI_61Flower3 UI_61Flower4 UI_61OutLeft" },
     };
 
     // What the main menu's canvas holds: "parent/name", "=Method" wires a Button to the menu's
@@ -103,6 +123,13 @@ public static class GameHost
             background.AddComponent<UnityEngine.UI.Image>();
             background.transform.SetParent(canvas.transform, false);
             if (index == 0) BuildMainMenu(canvas.transform);
+            if (Hotspots.TryGetValue(script, out string hotspots))
+                foreach (string name in hotspots.Split(' '))
+                {
+                    var hotspot = new GameObject(name);
+                    hotspot.AddComponent<UnityEngine.UI.Image>();
+                    hotspot.transform.SetParent(canvas.transform, false);
+                }
             Component screenScript = AddComponent(screen, script);
             if (index == 0) WireMainMenu(screenScript, canvas.transform);
             if (screenScript == null)

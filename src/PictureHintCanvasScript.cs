@@ -23,5 +23,6 @@ public class PictureHintCanvasScript : PopupBaseScript
     {
         Singleton<GameManager>.Instance.popupsManager.PictureHintPopupOpen = false;
         Destroy(gameObject);
+        Singleton<EventManagerScript>.Instance.TriggerEvent("event__pictureHintPopupClosed", null);
     }
 }

@@ -123,16 +123,16 @@ namespace UnityEngine
             int count = argument == null ? 0 : 1;
             foreach (Component c in go.mComponents.ToList())
             {
-                MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == count);
+                MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == method &&
+                    x.GetParameters().Length >= count && x.GetParameters().Skip(count).All(p => p.IsOptional));
                 if (m == null) continue;
-                object[] args = null;
+                object[] args = m.GetParameters().Select(p => p.DefaultValue).ToArray();
                 if (count == 1)
                 {
                     Type pt = m.GetParameters()[0].ParameterType;
-                    args = new[] { pt.IsEnum ? Enum.Parse(pt, argument) : Convert.ChangeType(argument, pt, System.Globalization.CultureInfo.InvariantCulture) };
+                    args[0] = pt.IsEnum ? Enum.Parse(pt, argument) : Convert.ChangeType(argument, pt, System.Globalization.CultureInfo.InvariantCulture);
                 }
-                World.Call(c, () => m.Invoke(c, args));
+                World.Call(c, () => m.Invoke(c, args.Length == 0 ? null : args));
                 Step();
                 return null;
             }
