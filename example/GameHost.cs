@@ -92,6 +92,33 @@ public static class GameHost
         }
     }
 
+    // The elevator's speed lever (screen 51): three slots whose pointer triggers call the screen's lever events.
+    static void BuildSpeedLever(Transform screen)
+    {
+        var speedUI = new GameObject("SpeedUI");
+        speedUI.transform.SetParent(screen, false);
+        for (int slot = 0; slot < 3; slot++)
+        {
+            var go = new GameObject("SpeedSlot" + slot);
+            go.AddComponent<UnityEngine.UI.Image>();
+            go.transform.SetParent(speedUI.transform, false);
+            go.transform.localPosition = new Vector3(800, -200 + 200 * slot, 0);
+        }
+    }
+
+    static void WireSpeedLever(Component screen, Transform root)
+    {
+        foreach (string[] wiring in new[] { new[] { "PointerDown", "OnUISpeedButtonDown" }, new[] { "PointerEnter", "OnUISpeedButtonEnter" }, new[] { "PointerUp", "OnUISpeedButtonUp" } })
+            for (int slot = 0; slot < 3; slot++)
+            {
+                int index = slot;
+                MethodInfo method = screen.GetType().GetMethod(wiring[1]);
+                var entry = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = (UnityEngine.EventSystems.EventTriggerType)Enum.Parse(typeof(UnityEngine.EventSystems.EventTriggerType), wiring[0]) };
+                entry.callback.AddListener(data => method.Invoke(screen, new object[] { index }));
+                root.Find("SpeedUI/SpeedSlot" + slot).gameObject.GetComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(entry);
+            }
+    }
+
     public static void Setup(string dataPath)
     {
         Host.Reset(dataPath);
@@ -130,7 +157,9 @@ public static class GameHost
                     hotspot.AddComponent<UnityEngine.UI.Image>();
                     hotspot.transform.SetParent(canvas.transform, false);
                 }
+            if (script == "Screen50Manager") BuildSpeedLever(screen.transform);
             Component screenScript = AddComponent(screen, script);
+            if (script == "Screen50Manager") WireSpeedLever(screenScript, screen.transform);
             if (index == 0) WireMainMenu(screenScript, canvas.transform);
             if (screenScript == null)
             {

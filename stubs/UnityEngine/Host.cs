@@ -90,6 +90,16 @@ namespace UnityEngine
             return null;
         }
 
+        // The topmost active object that takes the pointer at a screen point (its rect around its position).
+        static GameObject At(Vector2 point) => World.AllObjects(false).LastOrDefault(g =>
+        {
+            Graphic graphic = g.GetComponents<Graphic>().FirstOrDefault();
+            var t = (RectTransform)g.transform;
+            Vector2 half = new Vector2(t.sizeDelta.x * t.localScale.x, t.sizeDelta.y * t.localScale.y) / 2;
+            Vector2 p = point - (Vector2)t.position;
+            return graphic != null && graphic.enabled && graphic.raycastTarget && Mathf.Abs(p.x) <= half.x && Mathf.Abs(p.y) <= half.y;
+        });
+
         public static string Drag(string name, float x, float y)
         {
             GameObject go = Target(name, out string why);
@@ -100,6 +110,7 @@ namespace UnityEngine
             Send(go, EventTriggerType.PointerDown, data);
             Send(go, EventTriggerType.BeginDrag, data);
             const int steps = 5;
+            GameObject hover = go;
             for (int i = 1; i <= steps; i++)
             {
                 Step();
@@ -108,6 +119,13 @@ namespace UnityEngine
                 data.position = p;
                 Input.mousePosition = p;
                 Send(go, EventTriggerType.Drag, data);
+                GameObject under = At(p);
+                if (under != hover)
+                {
+                    if (hover != null) Send(hover, EventTriggerType.PointerExit, data);
+                    if (under != null) Send(under, EventTriggerType.PointerEnter, data);
+                    hover = under;
+                }
             }
             Send(go, EventTriggerType.EndDrag, data);
             Send(go, EventTriggerType.PointerUp, data);
