@@ -160,6 +160,13 @@ public static class GameHost
             if (script == "Screen50Manager") BuildSpeedLever(screen.transform);
             Component screenScript = AddComponent(screen, script);
             if (script == "Screen50Manager") WireSpeedLever(screenScript, screen.transform);
+            if (script == "Screen51Manager")
+                for (int position = 0; position < 10; position++)
+                {
+                    int selected = position;
+                    var board = (Screen51Manager)screenScript;
+                    board.GamePositions[position].GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => board.OnGamePositionSelected(selected));
+                }
             if (index == 0) WireMainMenu(screenScript, canvas.transform);
             if (screenScript == null)
             {
@@ -180,18 +187,37 @@ public static class GameHost
         // The scene's Inspector fields: a child of that name, else a blank object under the script's object.
         foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
+            if (field.FieldType.IsArray && ArraySizes.TryGetValue(field.Name, out int size) && field.GetValue(script) == null)
+            {
+                // The scene's arrays: children named after the field and their index.
+                Type element = field.FieldType.GetElementType();
+                Array items = Array.CreateInstance(element, size);
+                for (int i = 0; i < size; i++) items.SetValue(Holder(go, field.Name + i).GetComponent(element), i);
+                field.SetValue(script, items);
+                continue;
+            }
             bool isObject = field.FieldType == typeof(GameObject), isComponent = typeof(Component).IsAssignableFrom(field.FieldType);
             if (!(isObject || isComponent) || (UnityEngine.Object)field.GetValue(script) != null) continue;
-            GameObject holder = go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == field.Name);
-            if (holder == null)
-            {
-                holder = new GameObject(field.Name);
-                holder.AddComponent<UnityEngine.UI.Image>();
-                holder.transform.SetParent(go.transform, false);
-            }
+            GameObject holder = Holder(go, field.Name);
             field.SetValue(script, isObject ? (object)holder : holder.GetComponent(field.FieldType));
         }
         return script;
+    }
+
+    // The scene's array fields and their lengths.
+    static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> { { "GamePositions", 10 }, { "mSafeLights", 4 }, { "mFlowers", 4 } };
+
+    // A child of that name, else a blank one.
+    static GameObject Holder(GameObject go, string name)
+    {
+        GameObject holder = go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        if (holder == null)
+        {
+            holder = new GameObject(name);
+            holder.AddComponent<UnityEngine.UI.Image>();
+            holder.transform.SetParent(go.transform, false);
+        }
+        return holder;
     }
 
     public static void Open(string scene)

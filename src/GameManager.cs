@@ -887,7 +887,7 @@ public class GameManager : Singleton<GameManager>
     public class Screen51State
     {
         /// <summary>
-        /// There is no initializer, so this starts at Right, which Clear also assigns.
+        /// There is no initializer, so this starts at None, which Clear also assigns.
         /// </summary>
         public GameManager.Screen51State.EnterFromEnum enterFrom;
         public bool firstTimeOnScreen = true;
@@ -903,7 +903,7 @@ public class GameManager : Singleton<GameManager>
 
         public void Clear()
         {
-            enterFrom = GameManager.Screen51State.EnterFromEnum.Right;
+            enterFrom = GameManager.Screen51State.EnterFromEnum.None;
             firstTimeOnScreen = true;
             coin1OnFloor = true;
             coin2OnFloor = true;
@@ -915,10 +915,10 @@ public class GameManager : Singleton<GameManager>
 
         public enum EnterFromEnum
         {
+            None,
             Right,
             TotemIn,
-            Left,
-            None
+            Left
         }
     }
     public Screen52State screen52State = new Screen52State();
