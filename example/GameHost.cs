@@ -182,7 +182,11 @@ public static class GameHost
     static Component AddComponent(GameObject go, string typeName)
     {
         Type type = Type.GetType(typeName + ", Game") ?? Type.GetType(typeName + ", Stubs");
-        if (type == null) return null;
+        return type == null ? null : AddComponent(go, type);
+    }
+
+    static Component AddComponent(GameObject go, Type type)
+    {
         Component script = go.AddComponent(type);
         // The scene's Inspector fields: a child of that name, else a blank object under the script's object.
         foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
@@ -192,17 +196,21 @@ public static class GameHost
                 // The scene's arrays: children named after the field and their index.
                 Type element = field.FieldType.GetElementType();
                 Array items = Array.CreateInstance(element, size);
-                for (int i = 0; i < size; i++) items.SetValue(Holder(go, field.Name + i).GetComponent(element), i);
+                for (int i = 0; i < size; i++) items.SetValue(ComponentOn(Holder(go, field.Name + i), element), i);
                 field.SetValue(script, items);
                 continue;
             }
             bool isObject = field.FieldType == typeof(GameObject), isComponent = typeof(Component).IsAssignableFrom(field.FieldType);
             if (!(isObject || isComponent) || (UnityEngine.Object)field.GetValue(script) != null) continue;
             GameObject holder = Holder(go, field.Name);
-            field.SetValue(script, isObject ? (object)holder : holder.GetComponent(field.FieldType));
+            field.SetValue(script, isObject ? (object)holder : ComponentOn(holder, field.FieldType));
         }
         return script;
     }
+
+    // The holder's component of that type; a script of the game's gets its own fields filled.
+    static Component ComponentOn(GameObject holder, Type type) =>
+        holder.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType) ?? (type.Assembly == typeof(ScreenBaseScript).Assembly ? AddComponent(holder, type) : holder.GetComponent(type));
 
     // The scene's array fields and their lengths.
     static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> { { "GamePositions", 10 }, { "mSafeLights", 4 }, { "mFlowers", 4 } };
