@@ -122,6 +122,7 @@ public static class GameHost
     public static void Setup(string dataPath)
     {
         Host.Reset(dataPath);
+        Host.AddAnimationEvent("Screen32ShowLineAnimation", 1f, "LineAnimationFinished");
         foreach (string prefab in Prefabs)
         {
             string[] parts = prefab.Split('=');

@@ -165,6 +165,28 @@ public class BossGameScript : MonoBehaviour {
 		mInDraging = false;
 	}
 	
+	/// <summary>
+	/// The boss's pin game on screen 58: the same game, its result reported to the screen as Won
+	/// or Lost, or Closed when the player closes it.
+	/// </summary>
+	public void StartGame(Screen57Manager.PinClosedDelegate pinClosedDelegate) {
+		mPinClosedDelegate = pinClosedDelegate;
+		on_game_finished -= OnPinGameFinished;
+		on_game_finished += OnPinGameFinished;
+		InitializeGame(mDifficaultyLevel);
+		StartGame();
+	}
+
+	private Screen57Manager.PinClosedDelegate mPinClosedDelegate;
+
+	private void OnPinGameFinished(bool won) {
+		mPinClosedDelegate(won ? Screen57Manager.PinGameCloseState.Won : Screen57Manager.PinGameCloseState.Lost);
+	}
+
+	public void OnUICloseButtonPressed() {
+		mPinClosedDelegate(Screen57Manager.PinGameCloseState.Closed);
+	}
+
 	public void StartGame() {
 		Debug.Log("Start boss game, difficulty: " + mDifficaultyLevel);
 		MakeComputerTurn();

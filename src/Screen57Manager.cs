@@ -23,7 +23,7 @@ public class Screen57Manager : ScreenBaseScript
     GameObject mUIOutRight;
     GameObject mUIBoss;
 
-    public Screen57PinGameScript mScreen57PinGameScript;
+    public BossGameScript mScreen57PinGameScript;
 
     public GameObject PinGameContainer;
 

@@ -23,6 +23,7 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             SceneManager.Reset();
             Resources.Prefabs.Clear();
+            Animator.Events.Clear();
             Application.persistentDataPath = persistentDataPath;
             Application.sQuit = false;
             Random.InitState(0);
@@ -30,6 +31,8 @@ namespace UnityEngine
 
         // What a prefab of the game's Resources holds, made when it is first loaded.
         public static void AddPrefab(string path, Action<GameObject> fill) => Resources.Prefabs[path] = fill;
+        // An event that an animation clip calls on its object's scripts, that long after its state starts.
+        public static void AddAnimationEvent(string state, float time, string method) => Animator.Events[state] = new System.Collections.Generic.KeyValuePair<string, float>(method, time);
         public static void AddScene(string name, Action build) => SceneManager.BuildList.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build));
         public static void OpenScene(string name) => SceneManager.Load(name);
         // Each frame runs as a task on the frame scheduler, so continuations made in it come back to the loop.

@@ -230,6 +230,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        // The events the animation clips call, by state: the method and its time into the clip (the host registers them).
+        internal static readonly Dictionary<string, KeyValuePair<string, float>> Events = new Dictionary<string, KeyValuePair<string, float>>();
         public string currentState;
         public void Play(string stateName) => Play(stateName, -1, 0);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0);
@@ -237,6 +239,9 @@ namespace UnityEngine
         {
             currentState = stateName;
             Debug.Log("Animator " + name + ": " + stateName);
+            if (Events.TryGetValue(stateName, out KeyValuePair<string, float> e))
+                foreach (MonoBehaviour mb in gameObject.GetComponents<MonoBehaviour>())
+                    if (mb.GetType().GetMethod(e.Key, World.AnyInstance) != null) mb.Invoke(e.Key, e.Value);
         }
         public void SetTrigger(string name) => Play(name);
         public void SetBool(string name, bool value) { }
