@@ -19,8 +19,8 @@ public static class GameHost
         "GameMenuCanvas=PauseMenuScript", "BlockUserCanvas=BlockUserCanvasScript", "RUSureQuitMessageCanvas=RUSureQuitMessageCanvasScript",
         "RateUsCanvas=RateUsCanvasScript", "NewGameQuestionCanvas=NewGameQuestionScript", "HintsBuyCanvas=HintsBuyCanvasScript",
         "PictureHintCanvas=PictureHintCanvasScript", "FBShareCanvas=FBShareCanvasScript", "BuyMoreContentCanvas=BuyMoreContentCanvasScript",
-        "BHints/BHintArrow=BHintsBase", "BHints/BHintCircle=HintCircleScript", "open_close_baked=GAF.Core.GAFBakedMovieClip",
-        "GameAnalytics=GameAnalyticsSDK.GameAnalytics", "Screen53PhoneCanvas=Screen53PhoneScript", "Book52Canvas=Screen52BookCanvasScript",
+        "BHints/BHintArrow=BHintsBase", "BHints/BHintCircle=HintCircleScript", "GameAnalytics=GameAnalyticsSDK.GameAnalytics",
+        "Screen53PhoneCanvas=Screen53PhoneScript", "Book52Canvas=Screen52BookCanvasScript",
         "Screen53SodukoCanvas=Screen53SodukoScript", "Screen54SafeCanvas=Screen54SafeScript",
     };
 
@@ -128,6 +128,12 @@ public static class GameHost
             string[] parts = prefab.Split('=');
             Host.AddPrefab(parts[0], go => AddComponent(go, parts[1]));
         }
+        // The opening/closing curtain is made once and serves every scene: its instances stay across loads.
+        Host.AddPrefab("open_close_baked", go =>
+        {
+            AddComponent(go, "GAF.Core.GAFBakedMovieClip");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+        });
         int first = 0;
         for (int i = 0; i < ScreensInScene.Length; i++)
         {

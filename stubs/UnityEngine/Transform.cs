@@ -25,7 +25,12 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles
         {
-            get { return mParent == null ? localEulerAngles : mParent.eulerAngles + localEulerAngles; }
+            get
+            {
+                // Read back in the range 0 to 360, as Unity does.
+                Vector3 e = mParent == null ? localEulerAngles : mParent.eulerAngles + localEulerAngles;
+                return new Vector3(((e.x % 360) + 360) % 360, ((e.y % 360) + 360) % 360, ((e.z % 360) + 360) % 360);
+            }
             set { localEulerAngles = mParent == null ? value : value - mParent.eulerAngles; }
         }
         public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }

@@ -260,6 +260,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = CopyTree(source, map);
             clone.name = source.name + "(Clone)";
+            clone.mKeep = source.mKeep;
             clone.transform.SetParent(parent, false);
             if (parent == null) { clone.mInWorld = true; Roots.Add(clone); }
             foreach (Component c in map.Values.OfType<Component>())
