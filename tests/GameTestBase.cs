@@ -32,7 +32,11 @@ public abstract class GameTestBase : IDisposable
 
     protected void Run(params string[] commands)
     {
-        foreach (string command in commands) Assert.Null(GameHost.Run(command));
+        foreach (string command in commands)
+        {
+            string answer = GameHost.Run(command);
+            Assert.True(answer == null, command + ": " + answer);
+        }
     }
 
     protected static GameObject Find(string name) => Host.FindActive(name);
