@@ -70,9 +70,18 @@ public static class GameHost
         "ChaptersCanvas/Chapter4Button/Chapter4FreeText1#", "ChaptersCanvas/Chapter4Button/Chapter4FreeText2#",
     };
 
-    static void BuildMainMenu(Transform canvas)
+    // Objects a screen's scene holds in groups that the screen shows and hides, under the screen's root.
+    static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
     {
-        foreach (string entry in MainMenu)
+        { "Screen7Manager", new[] { "RiddleCanvas", "RiddleCanvas/Riddle1Image1", "RiddleCanvas/Riddle1Image2", "RiddleCanvas/Riddle1Image3",
+            "RiddleCanvas/Riddle2Image1", "RiddleCanvas/Riddle2Image2", "RiddleCanvas/RiddleBigImage", "RiddleCanvas/RiddleOptions",
+            "RiddleCanvas/RiddleOptions/RiddleOption1Image", "RiddleCanvas/RiddleOptions/RiddleOption2Image",
+            "RiddleCanvas/RiddleOptions/RiddleOption3Image", "RiddleCanvas/RiddleOptions/RiddleOption4Image" } },
+    };
+
+    static void Build(Transform canvas, string[] entries)
+    {
+        foreach (string entry in entries)
         {
             string path = entry.TrimEnd('#').Split('=')[0];
             int slash = path.LastIndexOf('/');
@@ -156,7 +165,8 @@ public static class GameHost
             var background = new GameObject("BackgroundImage");
             background.AddComponent<UnityEngine.UI.Image>();
             background.transform.SetParent(canvas.transform, false);
-            if (index == 0) BuildMainMenu(canvas.transform);
+            if (index == 0) Build(canvas.transform, MainMenu);
+            if (SceneObjects.TryGetValue(script, out string[] objects)) Build(screen.transform, objects);
             if (Hotspots.TryGetValue(script, out string hotspots))
                 foreach (string name in hotspots.Split(' '))
                 {

@@ -11,6 +11,7 @@ namespace Billing
         static readonly HashSet<string> sPaidInTest = new HashSet<string>();
 
         public static void SetPaidForTest(string productId) => sPaidInTest.Add(productId);
+        public static void ClearForTest() => sPaidInTest.Clear();
         public static void Initialize() => Debug.Log("Billing initialized");
         public static void Purchase(string productId, Action<bool> onResult)
         {
