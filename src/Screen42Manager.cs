@@ -1063,7 +1063,7 @@ public class Screen42Manager : ScreenBaseScript {
 			    CharacterStateEnum.LeftSide) {
 				mHero3GAFMovieClip.settings.wrapMode 
 					= GAFWrapMode.Once;
-				mHero3GAFMovieClip.setSequence("lose5", true);
+				mHero3GAFMovieClip.setSequence("lose4", true);
 			}
 			if (mBoss1CharacterState ==
 			    CharacterStateEnum.LeftSide) {

@@ -104,7 +104,8 @@ namespace DG.Tweening
             foreach (var item in mItems)
             {
                 if (item.Value.mKilled || now < item.Key) continue;
-                item.Value.Tick(Math.Min(dt, now - item.Key));
+                // At the sequence's end every finite tween in it ends too, whatever rounding left over.
+                item.Value.Tick(t >= 1 && item.Value.mLoops >= 0 ? float.MaxValue : Math.Min(dt, now - item.Key));
             }
         }
     }
