@@ -213,7 +213,7 @@ public static class GameHost
                 // The scene's arrays: children named after the field and their index.
                 Type element = field.FieldType.GetElementType();
                 Array items = Array.CreateInstance(element, size);
-                for (int i = 0; i < size; i++) items.SetValue(ComponentOn(Holder(go, field.Name + i), element), i);
+                for (int i = 0; i < size; i++) items.SetValue(element == typeof(GameObject) ? (object)Holder(go, field.Name + i) : ComponentOn(Holder(go, field.Name + i), element), i);
                 field.SetValue(script, items);
                 continue;
             }
