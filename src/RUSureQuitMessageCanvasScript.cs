@@ -52,7 +52,7 @@ public class RUSureQuitMessageCanvasScript : PopupBaseScript
 		this.gameObject.SetActive(true);
 		this.GetComponent<Animator>().Play("RUSureQuitMessageShowAnimation");
 
-		Singleton<AudioManager>.Instance.PlayGeneralSound(AudioManager.Sound_general_popout);
+		Singleton<AudioManager>.Instance.PlayGeneralSound(AudioManager.Sound_general_popin);
 	}
 
 	private void ClosePopup()
@@ -61,7 +61,7 @@ public class RUSureQuitMessageCanvasScript : PopupBaseScript
         // half a second later.
         Singleton<GameManager>.Instance.popupsManager.RUSureExitPopupOpen = false;
         this.GetComponent<Animator>().Play("RUSureQuitMessageHideAnimation");
-		Singleton<AudioManager>.Instance.PlayGeneralSound(AudioManager.Sound_general_popin);
+		Singleton<AudioManager>.Instance.PlayGeneralSound(AudioManager.Sound_general_popout);
 
 		this.Invoke("DestroyMe", 0.5f);
 		Singleton<AnalyticsUtils>.Instance.SendScreenTiming(gameObject.name, (long)(Time.time - mPopupStartTime));
