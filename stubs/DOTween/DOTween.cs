@@ -9,7 +9,6 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
     public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InExpo, OutExpo, InOutExpo, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce }
-    public enum LoopType { Restart, Yoyo, Incremental }
 
     public abstract class Tween
     {
@@ -80,7 +79,6 @@ namespace DG.Tweening
         internal Sequence() { mEase = Ease.Linear; }
 
         public Sequence Append(Tween t) { Insert(mAppendAt, t); mAppendAt += t.mDelay + t.mDuration * Math.Max(1, t.mLoops); return this; }
-        public Sequence Join(Tween t) => Insert(mItems.Count == 0 ? 0 : mItems[mItems.Count - 1].Key, t);
         public Sequence Insert(float atPosition, Tween t)
         {
             t.mNested = true;
@@ -88,8 +86,6 @@ namespace DG.Tweening
             mDuration = Math.Max(mDuration, atPosition + t.mDelay + t.mDuration * Math.Max(1, t.mLoops));
             return this;
         }
-        public Sequence AppendInterval(float interval) { mAppendAt += interval; mDuration = Math.Max(mDuration, mAppendAt); return this; }
-        public Sequence AppendCallback(TweenCallback callback) => Append(new Tweener(null, 0, null, t => { }) { mOnComplete = callback });
 
         float mPosition;
         internal override void Begin()
@@ -134,18 +130,6 @@ namespace DG.Tweening
         }
 
         public static Sequence Sequence() => new Sequence();
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            int n = 0;
-            foreach (Tween t in sTweens.ToArray())
-                if (!t.mKilled && ReferenceEquals(t.mTarget, targetOrId)) { t.Kill(complete); n++; }
-            return n;
-        }
-        public static int KillAll(bool complete = false)
-        {
-            foreach (Tween t in sTweens.ToArray()) t.Kill(complete);
-            return 0;
-        }
 
         internal static float Evaluate(Ease ease, float t)
         {
@@ -182,9 +166,7 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.mEase = ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.mDelay = t.mDelaySet = delay; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.mLoops = loops; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.mLoops = loops; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.mOnComplete = action; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween => t;
     }
 
     public static class TweenExtensions
@@ -195,7 +177,6 @@ namespace DG.Tweening
             if (complete) { t.Apply(1); t.Finish(); }
             else t.mKilled = true;
         }
-        public static void Complete(this Tween t) => t.Kill(true);
     }
 
     public static class ShortcutExtensions
@@ -216,14 +197,8 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration) => target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             To(target, duration, () => target.position, v => target.position = v, _ => endValue);
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
-            To(target, duration, () => target.localPosition, v => target.localPosition = v, _ => endValue);
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
-            To(target, duration, () => target.localPosition, v => target.localPosition = v, f => new Vector3(endValue, f.y, f.z));
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
             To(target, duration, () => target.localPosition, v => target.localPosition = v, f => new Vector3(f.x, endValue, f.z));
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration) =>
-            To(target, duration, () => target.eulerAngles, v => target.eulerAngles = v, _ => endValue);
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
         {
             Vector3 from = Vector3.zero;
@@ -234,8 +209,6 @@ namespace DG.Tweening
             To(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, _ => endValue);
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false) =>
             To(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, f => new Vector3(endValue, f.y, 0));
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false) =>
-            To(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, f => new Vector3(f.x, endValue, 0));
         public static Tweener DOFade(this Image target, float endValue, float duration) => Fade(target, duration, () => target.color, c => target.color = c, endValue);
         public static Tweener DOFade(this Text target, float endValue, float duration) => Fade(target, duration, () => target.color, c => target.color = c, endValue);
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration) => Fade(target, duration, () => target.color, c => target.color = c, endValue);

@@ -14,7 +14,6 @@ namespace Facebook.Unity
     public static class FB
     {
         public static bool IsInitialized { get; private set; }
-        public static bool IsLoggedIn => false;
         public static void Init(Action onInitComplete)
         {
             IsInitialized = true;

@@ -57,7 +57,6 @@ namespace GAF.Core
         }
         public void play() => mPlaying = true;
         public void stop() { mPlaying = false; mElapsed = 0; }
-        public void pause() => mPlaying = false;
         public bool isPlaying() => mPlaying;
 
         void Update()

@@ -100,7 +100,7 @@ namespace UnityEngine
             var t = (RectTransform)g.transform;
             Vector2 half = new Vector2(t.sizeDelta.x * t.localScale.x, t.sizeDelta.y * t.localScale.y) / 2;
             Vector2 p = point - (Vector2)t.position;
-            return graphic != null && graphic.enabled && graphic.raycastTarget && Mathf.Abs(p.x) <= half.x && Mathf.Abs(p.y) <= half.y;
+            return graphic != null && graphic.enabled && graphic.raycastTarget && Math.Abs(p.x) <= half.x && Math.Abs(p.y) <= half.y;
         });
 
         public static string Drag(string name, float x, float y)

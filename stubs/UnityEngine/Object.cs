@@ -106,7 +106,6 @@ namespace UnityEngine
                 blank.transform.SetParent(World.Current.transform.root, false);
             return blank;
         }
-        public static GameObject FindWithTag(string tag) => World.AllObjects(false).FirstOrDefault(g => g.tag == tag);
     }
 
     public class Component : Object
@@ -124,15 +123,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
         internal virtual void OnCloned() { }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponents<T>().FirstOrDefault();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
     }
 
     public class Behaviour : Component
@@ -171,12 +161,6 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { mPredicate = predicate; }
         public override bool keepWaiting => !mPredicate();
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> mPredicate;
-        public WaitWhile(Func<bool> predicate) { mPredicate = predicate; }
-        public override bool keepWaiting => mPredicate();
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -192,7 +176,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool mAwoken, mStarted;
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -208,21 +191,11 @@ namespace UnityEngine
             World.Advance(c);
             return c;
         }
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)GetType().GetMethod(methodName, World.AnyInstance, null, Type.EmptyTypes, null).Invoke(this, null));
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.mDone = true; }
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (var c in World.Coroutines.Where(c => c.mOwner == (object)this && c.mRoutine == routine)) c.mDone = true;
         }
-        public void StopAllCoroutines()
-        {
-            foreach (var c in World.Coroutines.Where(c => c.mOwner == (object)this)) c.mDone = true;
-        }
         public void Invoke(string methodName, float time) => World.Invokes.Add(new World.Pending { Owner = this, Method = methodName, At = Time.time + time });
-        public void CancelInvoke() => World.Invokes.RemoveAll(p => p.Owner == this);
-        public void CancelInvoke(string methodName) => World.Invokes.RemoveAll(p => p.Owner == this && p.Method == methodName);
-        public bool IsInvoking(string methodName) => World.Invokes.Any(p => p.Owner == this && p.Method == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 }

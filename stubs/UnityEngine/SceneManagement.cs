@@ -12,7 +12,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => name != null;
     }
 
     public static class SceneManager
@@ -22,16 +21,13 @@ namespace UnityEngine.SceneManagement
         static string sPendingName;
         static AsyncOperation sPendingOperation;
 
-        public static int sceneCountInBuildSettings => BuildList.Count;
         public static Scene GetActiveScene() => sActive;
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             sPendingName = sceneName;
             sPendingOperation = new AsyncOperation();
             return sPendingOperation;
         }
-        public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
 
         internal static void Reset() { BuildList.Clear(); sActive = new Scene { buildIndex = -1 }; sPendingName = null; sPendingOperation = null; }
 

@@ -15,10 +15,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float timeScale = 1;
         public static float deltaTime => Step * timeScale;
-        public static float unscaledDeltaTime => Step;
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
-        public static int frameCount => World.Frame;
         internal static void Advance() { time += deltaTime; unscaledTime += Step; }
         internal static void Reset() { time = 0; unscaledTime = 0; timeScale = 1; }
     }
@@ -28,13 +24,9 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => LogError(e);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     }
 
     public class Sprite : Object { }
-    public class Texture2D : Object { }
-    public class Material : Object { }
     public class TextAsset : Object
     {
         public string text { get; internal set; }
@@ -86,7 +78,6 @@ namespace UnityEngine
         }
         public static T[] LoadAll<T>(string path) where T : Object => new T[0];
         public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
     }
 
     public static class PlayerPrefs
@@ -105,14 +96,7 @@ namespace UnityEngine
         internal static void Reset() => sValues = null;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static void SetInt(string key, int value) => SetString(key, value.ToString());
-        public static void SetFloat(string key, float value) => SetString(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -126,8 +110,6 @@ namespace UnityEngine
         public static string version = "1.0";
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
         internal static bool sQuit;
         public static void Quit() { sQuit = true; Debug.Log("Application.Quit"); }
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
@@ -136,7 +118,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width = 1920, height = 1080;
-        public static float dpi = 160;
         public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
     }
@@ -170,14 +151,11 @@ namespace UnityEngine
     {
         static readonly JsonSerializerOptions sOptions = new JsonSerializerOptions { IncludeFields = true };
         public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), sOptions);
-        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, sOptions);
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
-        public bool allowSceneActivation = true;
     }
 
     // No network here: every request ends at once with an error.
@@ -195,7 +173,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
@@ -214,9 +191,7 @@ namespace UnityEngine
                 return cam != null ? cam : new GameObject("Main Camera").AddComponent<Camera>();
             }
         }
-        public float orthographicSize = 5;
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
     }
 
     public static class RectTransformUtility
@@ -243,8 +218,6 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in gameObject.GetComponents<MonoBehaviour>())
                     if (mb.GetType().GetMethod(e.Key, World.AnyInstance) != null) mb.Invoke(e.Key, e.Value);
         }
-        public void SetTrigger(string name) => Play(name);
-        public void SetBool(string name, bool value) { }
     }
 
     // Plays a clip for its length (a blank clip has no sound) and logs what it plays.
@@ -252,7 +225,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake;
+        public bool loop;
         float mEndsAt = -1, mPausedLeft = -1;
         public bool isPlaying => mPausedLeft < 0 && (mEndsAt >= 0 && (loop || Time.time < mEndsAt));
         public void Play()
@@ -304,7 +277,6 @@ namespace UnityEngine.Advertisements
     // Unity Ads: no ad is ever ready here.
     public static class Advertisement
     {
-        public static bool isInitialized => false;
         public static bool IsReady() => false;
     }
 }

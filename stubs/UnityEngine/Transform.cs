@@ -33,8 +33,6 @@ namespace UnityEngine
             }
             set { localEulerAngles = mParent == null ? value : value - mParent.eulerAngles; }
         }
-        public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-        public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -66,7 +64,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform other) => this == other || (mParent != null && mParent.IsChildOf(other));
         public int GetSiblingIndex() => mParent == null ? World.Roots.IndexOf(gameObject) : mParent.mChildren.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
@@ -75,11 +72,9 @@ namespace UnityEngine
             mParent.mChildren.Insert(Mathf.Clamp(index, 0, mParent.mChildren.Count), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void Translate(Vector3 translation) => localPosition += translation;
         public void Rotate(Vector3 eulers) => localEulerAngles += eulers;
         public void Rotate(Vector3 axis, float angle) => localEulerAngles += axis * angle;
-        public void Rotate(float x, float y, float z) => localEulerAngles += new Vector3(x, y, z);
     }
 
     public sealed class RectTransform : Transform

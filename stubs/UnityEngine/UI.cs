@@ -47,15 +47,10 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
-        public bool preserveAspect;
     }
-    public class RawImage : Graphic { }
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public TextAnchor alignment;
     }
     public class Selectable : Behaviour
     {
@@ -82,12 +77,6 @@ namespace UnityEngine.UI
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public int sortingOrder;
-    }
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
     }
 }
 
