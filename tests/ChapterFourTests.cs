@@ -7,16 +7,6 @@ public class ChapterFourTests : GameTestBase
 {
     static GameManager Game => GameManager.Instance;
 
-    // Opens a screen from the main menu, after the given state of the game was set.
-    void Goto(int screenIndex, Action seed = null)
-    {
-        Start();
-        seed?.Invoke();
-        Run("call ScreensManager SetScreen " + screenIndex);
-        for (int i = 0; i < 100 && !Log.Contains("Starting screen: " + screenIndex); i++) Run("wait 0.1");
-        Assert.Contains("Starting screen: " + screenIndex, Log);
-    }
-
     static void Give(params ItemsManager.GAME_ITEMS[] items) => ItemsManager.Instance.AddItems(items);
 
     // The sudoku's solution, as the clicks that cycle each open cell to its value.

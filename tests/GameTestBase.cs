@@ -40,6 +40,18 @@ public abstract class GameTestBase : IDisposable
         }
     }
 
+    // Opens a screen from the main menu, as the menu's dev panel would, after the given state of the
+    // game was set; then lets the screen run for the given seconds.
+    protected void Goto(int screenIndex, Action seed = null, float settle = 0)
+    {
+        Start();
+        seed?.Invoke();
+        Run("call ScreensManager SetScreen " + screenIndex);
+        for (int i = 0; i < 100 && !Log.Contains("Starting screen: " + screenIndex); i++) Run("wait 0.1");
+        Assert.Contains("Starting screen: " + screenIndex, Log);
+        if (settle > 0) Run("wait " + settle);
+    }
+
     protected static GameObject Find(string name) => Host.FindActive(name);
 
     protected void AssertInOrder(params string[] lines)
