@@ -48,9 +48,15 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
     }
+    // What a text shows is logged, as the screen would show it.
     public class Text : Graphic
     {
-        public string text = "";
+        string mText = "";
+        public string text
+        {
+            get { return mText; }
+            set { if (mText != value) { mText = value; Debug.Log("Text " + name + ": " + value); } }
+        }
     }
     public class Selectable : Behaviour
     {
