@@ -40,8 +40,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> mComponents = new List<Component>();
         internal bool mActive = true, mInWorld, mKeep;
-        public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
@@ -58,7 +56,6 @@ namespace UnityEngine
         public Transform transform => (Transform)mComponents[0];
         public bool activeSelf => mActive;
         public bool activeInHierarchy => mActive && !mDestroyed && (transform.parent == null ? mInWorld : transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -114,8 +111,6 @@ namespace UnityEngine
         public GameObject gameObject => mGameObject;
         public Transform transform => mGameObject?.transform;
         public override string name { get => mGameObject?.name; set { mGameObject.name = value; } }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
@@ -127,17 +122,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        private bool mEnabled = true;
-        public bool enabled
-        {
-            get { return mEnabled; }
-            set
-            {
-                if (mEnabled == value) return;
-                mEnabled = value;
-                if (gameObject != null && gameObject.activeInHierarchy) World.Send(this, value ? "OnEnable" : "OnDisable");
-            }
-        }
+        public bool enabled = true;
         public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 

@@ -133,18 +133,11 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> sDown = new HashSet<KeyCode>(), sHeld = new HashSet<KeyCode>(), sUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> sDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
         public static bool GetKeyDown(KeyCode key) => sDown.Contains(key);
-        public static bool GetKey(KeyCode key) => sHeld.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => sUp.Contains(key);
-        internal static void Press(KeyCode key) { sDown.Add(key); sHeld.Add(key); }
-        internal static void EndFrame()
-        {
-            sUp.Clear();
-            foreach (KeyCode k in sDown) { sHeld.Remove(k); sUp.Add(k); }
-            sDown.Clear();
-        }
+        internal static void Press(KeyCode key) => sDown.Add(key);
+        internal static void EndFrame() => sDown.Clear();
     }
 
     public static class JsonUtility

@@ -72,7 +72,6 @@ namespace UnityEngine
             mParent.mChildren.Insert(Mathf.Clamp(index, 0, mParent.mChildren.Count), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void Translate(Vector3 translation) => localPosition += translation;
         public void Rotate(Vector3 eulers) => localEulerAngles += eulers;
         public void Rotate(Vector3 axis, float angle) => localEulerAngles += axis * angle;
     }
@@ -80,12 +79,11 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition
         {
             get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 }

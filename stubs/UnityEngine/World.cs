@@ -111,7 +111,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 if (!mb.mAwoken) { mb.mAwoken = true; Send(mb, "Awake"); }
-                if (mb.enabled) Send(mb, "OnEnable");
             }
         }
 
@@ -130,10 +129,7 @@ namespace UnityEngine
                 {
                     if (nowActive) Wake(c);
                     else if (c is MonoBehaviour mb)
-                    {
                         foreach (Coroutine co in Coroutines.Where(x => x.mOwner == mb)) co.mDone = true;
-                        if (mb.mAwoken && mb.enabled) Send(mb, "OnDisable");
-                    }
                 }
         }
 
@@ -191,8 +187,6 @@ namespace UnityEngine
             foreach (Coroutine c in Coroutines.ToList())
                 if (!c.mDone && Ready(c)) Advance(c);
             Scheduler.RunQueued();
-            foreach (MonoBehaviour m in monos)
-                if (m.mStarted && m.isActiveAndEnabled && !m.mDestroyed) Send(m, "LateUpdate");
             foreach (Coroutine c in Coroutines.Where(x => !x.mDone && x.mWait is WaitForEndOfFrame).ToList())
                 Advance(c);
             foreach (var d in ToDestroy.Where(d => d.Value <= Time.time + 1e-4f).ToList())
@@ -236,7 +230,6 @@ namespace UnityEngine
 
         static void DestroyComponent(Component c)
         {
-            if (c is MonoBehaviour mb && mb.mAwoken) Send(mb, "OnDestroy");
             c.mDestroyed = true;
             foreach (Coroutine co in Coroutines.Where(x => x.mOwner == c)) co.mDone = true;
             Invokes.RemoveAll(p => p.Owner == c);
@@ -281,7 +274,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name, false) { mActive = source.mActive, tag = source.tag, layer = source.layer };
+            var copy = new GameObject(source.name, false) { mActive = source.mActive };
             map[source] = copy;
             var st = source.transform;
             var ct = (RectTransform)copy.transform;
