@@ -77,6 +77,7 @@ public static class GameHost
             "RiddleCanvas/Riddle2Image1", "RiddleCanvas/Riddle2Image2", "RiddleCanvas/RiddleBigImage", "RiddleCanvas/RiddleOptions",
             "RiddleCanvas/RiddleOptions/RiddleOption1Image", "RiddleCanvas/RiddleOptions/RiddleOption2Image",
             "RiddleCanvas/RiddleOptions/RiddleOption3Image", "RiddleCanvas/RiddleOptions/RiddleOption4Image" } },
+        { "Screen50Manager", new[] { "SpeedUI", "SpeedUI/SpeedSlot0", "SpeedUI/SpeedSlot1", "SpeedUI/SpeedSlot2" } },
     };
 
     static void Build(Transform canvas, string[] entries)
@@ -101,22 +102,11 @@ public static class GameHost
         }
     }
 
-    // The elevator's speed lever (screen 51): three slots whose pointer triggers call the screen's lever events.
-    static void BuildSpeedLever(Transform screen)
+    // The elevator's speed lever (screen 51): three slots, one above the other, whose pointer
+    // triggers call the screen's lever events.
+    static void SetUpSpeedLever(Component screen, Transform root)
     {
-        var speedUI = new GameObject("SpeedUI");
-        speedUI.transform.SetParent(screen, false);
-        for (int slot = 0; slot < 3; slot++)
-        {
-            var go = new GameObject("SpeedSlot" + slot);
-            go.AddComponent<UnityEngine.UI.Image>();
-            go.transform.SetParent(speedUI.transform, false);
-            go.transform.localPosition = new Vector3(800, -200 + 200 * slot, 0);
-        }
-    }
-
-    static void WireSpeedLever(Component screen, Transform root)
-    {
+        for (int slot = 0; slot < 3; slot++) root.Find("SpeedUI/SpeedSlot" + slot).localPosition = new Vector3(800, -200 + 200 * slot, 0);
         foreach (string[] wiring in new[] { new[] { "PointerDown", "OnUISpeedButtonDown" }, new[] { "PointerEnter", "OnUISpeedButtonEnter" }, new[] { "PointerUp", "OnUISpeedButtonUp" } })
             for (int slot = 0; slot < 3; slot++)
             {
@@ -162,21 +152,12 @@ public static class GameHost
             var screen = new GameObject(script);
             var canvas = new GameObject("Canvas");
             canvas.transform.SetParent(screen.transform, false);
-            var background = new GameObject("BackgroundImage");
-            background.AddComponent<UnityEngine.UI.Image>();
-            background.transform.SetParent(canvas.transform, false);
+            Build(canvas.transform, new[] { "BackgroundImage" });
             if (index == 0) Build(canvas.transform, MainMenu);
             if (SceneObjects.TryGetValue(script, out string[] objects)) Build(screen.transform, objects);
-            if (Hotspots.TryGetValue(script, out string hotspots))
-                foreach (string name in hotspots.Split(' '))
-                {
-                    var hotspot = new GameObject(name);
-                    hotspot.AddComponent<UnityEngine.UI.Image>();
-                    hotspot.transform.SetParent(canvas.transform, false);
-                }
-            if (script == "Screen50Manager") BuildSpeedLever(screen.transform);
+            if (Hotspots.TryGetValue(script, out string hotspots)) Build(canvas.transform, hotspots.Split(' '));
             Component screenScript = AddComponent(screen, script);
-            if (script == "Screen50Manager") WireSpeedLever(screenScript, screen.transform);
+            if (script == "Screen50Manager") SetUpSpeedLever(screenScript, screen.transform);
             if (script == "Screen51Manager")
                 for (int position = 0; position < 10; position++)
                 {
