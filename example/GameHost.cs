@@ -246,6 +246,7 @@ public static class GameHost
                 case "drag": return Host.Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
                 case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); return null;
                 case "call": return Host.Call(words[1], words[2], words.Length > 3 ? words[3] : null);
+                case "where": return Host.Where(words[1]);
                 default: return "unknown command: " + words[0];
             }
         }

@@ -12,9 +12,11 @@ public class PinGameTests : GameTestBase
 
     static System.Random sTies;
 
+    // The spot a coin stands on, as the host's `where` shows it to a player.
     static int SpotOf(string coin)
     {
-        Vector2 p = ((RectTransform)Find(coin).transform).anchoredPosition;
+        string[] at = GameHost.Run("where " + coin).Split(' ');
+        Vector2 p = new Vector2(float.Parse(at[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(at[3], System.Globalization.CultureInfo.InvariantCulture));
         return Enumerable.Range(0, 9).First(i => Vector2.Distance(Spots[i], p) < 1);
     }
 

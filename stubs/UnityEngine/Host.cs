@@ -1,5 +1,6 @@
 // Not Unity's API: the stand-in engine's host calls, with which a console program or a test does
-// Unity's part: it registers the scenes, opens one, steps frames and sends keys, clicks and drags.
+// Unity's part: it registers the scenes, opens one, steps frames, sends keys, clicks and drags, and
+// tells where an object stands.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -134,6 +135,14 @@ namespace UnityEngine
             Send(go, EventTriggerType.PointerUp, data);
             Step();
             return null;
+        }
+
+        // Where the named object stands on the screen (the point a drag takes), as a player would see it.
+        public static string Where(string name)
+        {
+            GameObject go = FindActive(name);
+            Vector3 p = go == null ? Vector3.zero : go.transform.position;
+            return go == null ? "no active object '" + name + "'" : string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} at {1} {2}", name, p.x, p.y);
         }
 
         // A public method of a component on the named object, as a scene's button event would call it.
