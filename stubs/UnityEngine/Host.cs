@@ -141,8 +141,9 @@ namespace UnityEngine
         public static string Where(string name)
         {
             GameObject go = FindActive(name);
-            Vector3 p = go == null ? Vector3.zero : go.transform.position;
-            return go == null ? "no active object '" + name + "'" : string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} at {1} {2}", name, p.x, p.y);
+            if (go == null) return "no active object '" + name + "'";
+            Vector3 p = go.transform.position;
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} at {1} {2}", name, p.x, p.y);
         }
 
         // A public method of a component on the named object, as a scene's button event would call it.
