@@ -37,6 +37,18 @@ public class BootTests : GameTestBase
     }
 
     [Fact]
+    public void AHintPushAddsOneOfEachHintAndIsSaved()
+    {
+        Environment.SetEnvironmentVariable("FIREBASE_PUSH", "hnt=add_bp");
+        Start();
+        AssertInOrder("Received Registration Token: ", "Got free pic and b hint");
+        Environment.SetEnvironmentVariable("FIREBASE_PUSH", null);
+        Start();
+        Assert.Equal(4, GameManager.Instance.playerData.payment.bHintCount);
+        Assert.Equal("4", Find("PicHintText").GetComponent<Text>().text);
+    }
+
+    [Fact]
     public void ASavedGameIsFoundAfterARestart()
     {
         Start();

@@ -18,6 +18,7 @@ public abstract class GameTestBase : IDisposable
         Console.SetOut(mLog);
         Environment.SetEnvironmentVariable("ANDROID_PERMISSION_REFUSED", null);
         Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG", null);
+        Environment.SetEnvironmentVariable("FIREBASE_PUSH", null);
         Billing.BillingStandIn.ClearForTest();
         GameHost.Setup(DataPath);
     }

@@ -1,6 +1,7 @@
 // Stand-in for the Firebase SDK (App, Auth, Database, Messaging, Analytics, RemoteConfig): no server
 // can be had here. Sign-in is anonymous and local, the database is an in-memory tree, remote config
-// answers the values of the FIREBASE_REMOTE_CONFIG setting ("key=value;key=value"), and each call is logged.
+// answers the values of the FIREBASE_REMOTE_CONFIG setting ("key=value;key=value"), messaging hands a
+// subscriber a token and the one push of the FIREBASE_PUSH setting (the same form), and each call is logged.
 // Answers come as completed tasks; their continuations run on the frame loop.
 using System;
 using System.Collections.Generic;
@@ -15,6 +16,9 @@ namespace Firebase
     public class FirebaseApp
     {
         public static FirebaseApp DefaultInstance { get; } = new FirebaseApp();
+        // The pairs of a "key=value;key=value" setting.
+        internal static Dictionary<string, string> Setting(string name) => (Environment.GetEnvironmentVariable(name) ?? "").Split(';')
+            .Select(p => p.Split(new[] { '=' }, 2)).Where(p => p.Length == 2).ToDictionary(p => p[0].Trim(), p => p[1]);
     }
 }
 
@@ -129,11 +133,27 @@ namespace Firebase.Messaging
         public TokenReceivedEventArgs(string token) { Token = token; }
         public string Token { get; }
     }
-    // No push service here: nothing raises these events.
+    // The push service: a subscriber gets this device's token, and the one message of the
+    // FIREBASE_PUSH setting ("key=value;key=value"), each on the frame loop.
     public static class FirebaseMessaging
     {
-        public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
-        public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
+        static void Later(Action deliver) => Task.Factory.StartNew(deliver, System.Threading.CancellationToken.None, TaskCreationOptions.None, World.Scheduler);
+
+        public static event EventHandler<TokenReceivedEventArgs> TokenReceived
+        {
+            add => Later(() => value(null, new TokenReceivedEventArgs("push-token-" + SystemInfo.deviceUniqueIdentifier)));
+            remove { }
+        }
+
+        public static event EventHandler<MessageReceivedEventArgs> MessageReceived
+        {
+            add
+            {
+                var message = new FirebaseMessage { Data = FirebaseApp.Setting("FIREBASE_PUSH") };
+                if (message.Data.Count > 0) Later(() => value(null, new MessageReceivedEventArgs(message)));
+            }
+            remove { }
+        }
     }
 }
 
@@ -184,9 +204,7 @@ namespace Firebase.RemoteConfig
         // The "server": the FIREBASE_REMOTE_CONFIG setting, read at each fetch.
         public static Task FetchAsync(TimeSpan cacheExpiration)
         {
-            string setting = Environment.GetEnvironmentVariable("FIREBASE_REMOTE_CONFIG") ?? "";
-            sFetched = setting.Split(';').Select(p => p.Split(new[] { '=' }, 2)).Where(p => p.Length == 2)
-                .ToDictionary(p => p[0].Trim(), p => p[1]);
+            sFetched = FirebaseApp.Setting("FIREBASE_REMOTE_CONFIG");
             Info = new ConfigInfo { LastFetchStatus = LastFetchStatus.Success, FetchTime = DateTime.UtcNow };
             Debug.Log("Firebase remote config fetched (" + sFetched.Count + " values)");
             return Task.CompletedTask;
