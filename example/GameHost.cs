@@ -78,6 +78,9 @@ public static class GameHost
             "RiddleCanvas/RiddleOptions/RiddleOption1Image", "RiddleCanvas/RiddleOptions/RiddleOption2Image",
             "RiddleCanvas/RiddleOptions/RiddleOption3Image", "RiddleCanvas/RiddleOptions/RiddleOption4Image" } },
         { "Screen50Manager", new[] { "SpeedUI", "SpeedUI/SpeedSlot0", "SpeedUI/SpeedSlot1", "SpeedUI/SpeedSlot2" } },
+        { "Screen57Manager", new[] { "PinGameContainer", "PinGameContainer/GameCanvas", "PinGameContainer/GameCanvas/GameBlackCoin1",
+            "PinGameContainer/GameCanvas/GameBlackCoin2", "PinGameContainer/GameCanvas/GameBlackCoin3", "PinGameContainer/GameCanvas/GameWhiteCoin1",
+            "PinGameContainer/GameCanvas/GameWhiteCoin2", "PinGameContainer/GameCanvas/GameWhiteCoin3", "PinGameContainer/GameCanvas/GameLineImage" } },
     };
 
     static void Build(Transform canvas, string[] entries)
@@ -200,7 +203,7 @@ public static class GameHost
             }
             bool isObject = field.FieldType == typeof(GameObject), isComponent = typeof(Component).IsAssignableFrom(field.FieldType);
             if (!(isObject || isComponent) || (UnityEngine.Object)field.GetValue(script) != null) continue;
-            GameObject holder = Holder(go, field.Name);
+            GameObject holder = Holder(go, FieldObjects.TryGetValue(field.Name, out string objectName) ? objectName : field.Name);
             field.SetValue(script, isObject ? (object)holder : ComponentOn(holder, field.FieldType));
         }
         return script;
@@ -212,6 +215,9 @@ public static class GameHost
 
     // The scene's array fields and their lengths.
     static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> { { "GamePositions", 10 }, { "mSafeLights", 4 }, { "mFlowers", 4 } };
+
+    // The fields whose object has another name in the scene.
+    static readonly Dictionary<string, string> FieldObjects = new Dictionary<string, string> { { "mScreen57PinGameScript", "PinGameContainer" } };
 
     // A child of that name, else a blank one.
     static GameObject Holder(GameObject go, string name)

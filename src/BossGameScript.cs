@@ -144,7 +144,7 @@ public class BossGameScript : MonoBehaviour {
 
 		// Deactivated only after every GameObject.Find above, because Find does not return
 		// inactive objects.
-		GameObject.Find("GameCanvas").SetActive(false);
+		(mGameCanvas = GameObject.Find("GameCanvas")).SetActive(false);
 	}
 
 	public void InitializeGame(int difficaultyLevel) {
@@ -171,6 +171,8 @@ public class BossGameScript : MonoBehaviour {
 	/// </summary>
 	public void StartGame(Screen57Manager.PinClosedDelegate pinClosedDelegate) {
 		mPinClosedDelegate = pinClosedDelegate;
+		gameObject.SetActive(true);
+		mGameCanvas.SetActive(true);
 		on_game_finished -= OnPinGameFinished;
 		on_game_finished += OnPinGameFinished;
 		InitializeGame(mDifficaultyLevel);
@@ -178,13 +180,21 @@ public class BossGameScript : MonoBehaviour {
 	}
 
 	private Screen57Manager.PinClosedDelegate mPinClosedDelegate;
+	private GameObject mGameCanvas;
 
 	private void OnPinGameFinished(bool won) {
-		mPinClosedDelegate(won ? Screen57Manager.PinGameCloseState.Won : Screen57Manager.PinGameCloseState.Lost);
+		ReportPinGame(won ? Screen57Manager.PinGameCloseState.Won : Screen57Manager.PinGameCloseState.Lost);
 	}
 
 	public void OnUICloseButtonPressed() {
-		mPinClosedDelegate(Screen57Manager.PinGameCloseState.Closed);
+		ReportPinGame(Screen57Manager.PinGameCloseState.Closed);
+	}
+
+	// The board is hidden again before the screen hears the result.
+	private void ReportPinGame(Screen57Manager.PinGameCloseState closeState) {
+		mGameCanvas.SetActive(false);
+		gameObject.SetActive(false);
+		mPinClosedDelegate(closeState);
 	}
 
 	public void StartGame() {

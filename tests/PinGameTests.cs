@@ -63,7 +63,11 @@ public class PinGameTests : GameTestBase
         foreach (var flower in new[] { ItemsManager.GAME_ITEMS.S55_Flower, ItemsManager.GAME_ITEMS.S56_Flower1, ItemsManager.GAME_ITEMS.S56_Flower2, ItemsManager.GAME_ITEMS.S56_Flower3, ItemsManager.GAME_ITEMS.S56_Flower4, ItemsManager.GAME_ITEMS.S56_Flower5 })
             ItemsManager.Instance.AddItem(flower);
         Run("click UI_57Boss", "wait 4");
+        Assert.StartsWith("PinGameContainer at ", GameHost.Run("where PinGameContainer"));
     }
+
+    // The board is hidden once the game has reported to the screen.
+    static void AssertTheBoardIsHidden() => Assert.Equal("no active object 'PinGameContainer'", GameHost.Run("where PinGameContainer"));
 
     // Drags white coins, each move chosen from the board the coins show, until the game ends.
     void Play(int depth, bool toLose)
@@ -88,6 +92,7 @@ public class PinGameTests : GameTestBase
         OpenThePinGame();
         Play(5, false);
         Assert.Contains("Screen state from: PlayGame to: WonGame", Log);
+        AssertTheBoardIsHidden();
         Assert.True(GameManager.Instance.screen57State.wonBossGame);
         Run("wait 2", "click UI_57OutLeft", "wait 2");
         AssertInOrder("to: GoLeft", "Screen 59 finished", "Screen changed from: 58 to: 59");
@@ -99,6 +104,7 @@ public class PinGameTests : GameTestBase
         OpenThePinGame();
         Play(1, true);
         Assert.Contains("Screen state from: PlayGame to: LostGame", Log);
+        AssertTheBoardIsHidden();
         Assert.False(GameManager.Instance.screen57State.wonBossGame);
     }
 
@@ -106,8 +112,9 @@ public class PinGameTests : GameTestBase
     public void ClosingThePinGameCountsAsALoss()
     {
         OpenThePinGame();
-        Run("call mScreen57PinGameScript OnUICloseButtonPressed");
+        Run("call PinGameContainer OnUICloseButtonPressed");
         Assert.Contains("Screen state from: PlayGame to: LostGame", Log);
+        AssertTheBoardIsHidden();
         Assert.False(GameManager.Instance.screen57State.wonBossGame);
     }
 }
