@@ -1304,7 +1304,7 @@ public class AudioManager : Singleton<AudioManager>
 				{
 					// On the delayed path, soundsEnabled is checked only now, not when the wait
 					// ends.
-					StartCoroutine(PlaySound2Delayed(delay));
+					StartCoroutine(PlaySound2Delayed(delay, volume));
 				}
 
 
@@ -1340,7 +1340,7 @@ public class AudioManager : Singleton<AudioManager>
 				}
 				else
 				{
-					StartCoroutine(PlaySound3Delayed(delay));
+					StartCoroutine(PlaySound3Delayed(delay, volume));
 				}
 			}
 		}
@@ -1457,20 +1457,20 @@ public class AudioManager : Singleton<AudioManager>
         soundsAudioSource3.Stop();
     }
 	
-	private IEnumerator PlaySound2Delayed(float delay)
+	private IEnumerator PlaySound2Delayed(float delay, float volume)
 	{
 		yield return new WaitForSeconds(delay);
 		
-		// Only soundsVolume is applied after the wait.
-		soundsAudioSource2.volume = Singleton<GameManager>.Instance.playerData.general.soundsVolume;
+		// The caller's volume is applied again after the wait, with soundsVolume as it is then.
+		soundsAudioSource2.volume = volume * Singleton<GameManager>.Instance.playerData.general.soundsVolume;
 		soundsAudioSource2.Play();
 	}
 
-	private IEnumerator PlaySound3Delayed(float delay)
+	private IEnumerator PlaySound3Delayed(float delay, float volume)
 	{
 		yield return new WaitForSeconds(delay);
 
-		soundsAudioSource3.volume = Singleton<GameManager>.Instance.playerData.general.soundsVolume;
+		soundsAudioSource3.volume = volume * Singleton<GameManager>.Instance.playerData.general.soundsVolume;
 		soundsAudioSource3.Play();
 	}
 

@@ -13,7 +13,7 @@ public class BirdGameSwitchScript : MonoBehaviour
     #endregion
 
     #region Fields
-    private int switchId;
+    public int switchId;
 
     private bool mSwitchIsOn;
     private GameObject mStick;

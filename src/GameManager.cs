@@ -781,6 +781,8 @@ public class GameManager : Singleton<GameManager>
             areGuysFighting = false;
             caringElephant = false;
             flowerisOut = false;
+            armadilLayer = 0;
+            giraffelLayer = 0;
             pipeIsOut = false;
             pipeIsConnected= false;
             ballInSkull= true;
@@ -819,10 +821,11 @@ public class GameManager : Singleton<GameManager>
         public void Clear()
         {
             enterFrom = GameManager.Screen45State.EnterFromEnum.Right;
-            firstTimeOnScreen = false;
+            firstTimeOnScreen = true;
             cactusDrunk = false;
             cactus1Sleeping = false;
             tookCactusFromCactus = false;
+            cactusBall1OnFloor = false;
             cactusBall2OnFloor = false;
             cactus2HasFallen = false;
             solvedBossFunnyTest = false;
@@ -1163,6 +1166,7 @@ public class GameManager : Singleton<GameManager>
         screen38State.Clear();
         screen39State.Clear();
         screen40State.Clear();
+        screen41State.Clear();
         screen43State.Clear();
         screen44State.Clear();
         screen45State.Clear();

@@ -688,13 +688,13 @@ public class PauseMenuScript : MonoBehaviour
                 {
                     loadingImageIndex = 20;
                 }
-                else if (Singleton<GameManager>.Instance.screen52State.firstTimeOnScreen && !Singleton<GameManager>.Instance.screen52State.workerTookABreak)
+                else if (screenIndex > 40 && Singleton<GameManager>.Instance.screen52State.firstTimeOnScreen && !Singleton<GameManager>.Instance.screen52State.workerTookABreak)
                 {
-                    // Random.Range(16, 24) picks from 16 to 23. The else branch below also allows
+                    // Random.Range(16, 24) picks from 16 to 23. The branch below also allows
                     // 24, which is only reachable once this condition is false.
                     loadingImageIndex = Random.Range(16, 24);
                 }
-                else
+                else if (screenIndex > 40)
                 {
                     loadingImageIndex = Random.Range(16, 25);
                 }

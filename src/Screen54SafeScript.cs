@@ -83,6 +83,10 @@ public class Screen54SafeScript : MonoBehaviour {
 
 
     public void CheckEndOfTurn() {
+        // Once four numbers are in, the popup is showing its result and takes no more.
+        if (mCodeIndex == mCodeByUser.Length) {
+            return;
+        }
 
         // eulerAngles.z is read back in the range 0 to 360, so positions run 0 to 12, with 12 and
         // 0 the same spot.
@@ -95,8 +99,6 @@ public class Screen54SafeScript : MonoBehaviour {
 
         mWheelImage.transform.eulerAngles = new Vector3(0, 0, 30 * safeRotationNumber);
 
-        // mCodeIndex is never bounds-checked, so each release after the fourth goes past the end
-        // of both arrays.
         mCodeByUser[mCodeIndex] = safeRotationNumber;
 
         mSafeLights[mCodeIndex].enabled = true;

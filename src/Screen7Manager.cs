@@ -1310,9 +1310,10 @@ public class Screen7Manager : ScreenBaseScript
 			//remove all options
 			for (int i = 0; i < 4; i++)
 			{
-				// Clears any 50/50 dimming. raycastTarget is not restored here;
-				// ContinueRiddlesGame restores it at the start of the next round.
+				// Clears any 50/50 dimming, and takes no further pick until ContinueRiddlesGame
+				// makes the options clickable again at the start of the next round.
 				mRiddleOptions[i].color = new Color(0, 0, 0, 0);
+				mRiddleOptions[i].raycastTarget = false;
 			}
 				
 			if (index == riddles [mCurrentRiddleIndex].solutionIndex) 

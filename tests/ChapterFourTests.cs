@@ -133,6 +133,8 @@ public class ChapterFourTests : GameTestBase
     {
         OpenTheSafe();
         Turn("Right", 1.8f); Turn("Left", 0.4f); Turn("Right", 1.35f); Turn("Right", 0.45f);
+        // A fifth release while the popup shows the wrong code is not a fifth number.
+        Turn("Left", 0.1f);
         Run("wait 3");
         AssertInOrder("safeNum: 6", "safeNum: 7", "to: IdleLeft");
         Assert.False(Game.screen54State.solvedSafe);

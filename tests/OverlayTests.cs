@@ -36,9 +36,21 @@ public class OverlayTests : GameTestBase
     {
         Start("Scene22");
         ItemsManager.Instance.AddItem(ItemsManager.GAME_ITEMS.S50_Funnel);
+        // What this game left on chapter 3's screens.
+        var game = GameManager.Instance;
+        game.screen41State.currenLevel = 2;
+        game.screen41State.numbersGameWon = game.screen41State.baterryIsIn = true;
+        game.screen44State.armadilLayer = game.screen44State.giraffelLayer = 3;
+        game.screen45State.firstTimeOnScreen = false;
+        game.screen45State.cactusBall1OnFloor = true;
         Run("call " + Menu + " OnPuasePressed", "call " + Menu + " OnMenuPressed", "wait 4");
         AssertInOrder("Loading scene Scene1", "Starting screen: 0");
         Assert.Empty(ItemsManager.Instance.GetAllItems());
+        Assert.Equal(0, game.screen41State.currenLevel);
+        Assert.False(game.screen41State.numbersGameWon || game.screen41State.baterryIsIn);
+        Assert.Equal(0, game.screen44State.armadilLayer + game.screen44State.giraffelLayer);
+        Assert.True(game.screen45State.firstTimeOnScreen);
+        Assert.False(game.screen45State.cactusBall1OnFloor);
     }
 
     [Fact]
@@ -48,7 +60,12 @@ public class OverlayTests : GameTestBase
         Run("call ScreensManager SetScreen 4", "wait 1");
         Assert.Equal("loading_0001", Find("WaitingImage").GetComponent<Image>().sprite.name);
         Assert.Contains("Loading scene Scene3", Log);
+        // The menu and chapter 1's first screens have no loading picture.
+        Run("wait 3", "call ScreensManager SetScreen 0");
+        Assert.Null(Find("WaitingImagePanel"));
+        Assert.Contains("Loading new scene: Scene1", Log);
     }
+
 
     [Fact]
     public void ABinocularHintMarksEachHotspotByItsTagUntilItsTimeIsUp()

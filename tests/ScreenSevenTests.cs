@@ -30,7 +30,13 @@ public class ScreenSevenTests : GameTestBase
     public void FourRiddlesInARowWinTheWheel()
     {
         StartTheRiddles();
-        for (int round = 0; round < 4; round++) Run("click RiddleOption" + Answer() + "Image", "wait 10");
+        // A second tap before the check mark ends counts once.
+        string first = "click RiddleOption" + Answer() + "Image";
+        Run(first);
+        GameHost.Run(first);
+        Run("wait 10");
+        Assert.Contains("Current game: 1", Log);
+        for (int round = 1; round < 4; round++) Run("click RiddleOption" + Answer() + "Image", "wait 10");
         AssertInOrder("Won riddle", "Won riddle", "Won riddle", "Won riddle", "Won all riddle games", "Item added: S7_Wheel");
         Assert.True(GameManager.Instance.screen7State.GotWheel);
         Run("wait 3", "click UI_ALExitLeftImage", "wait 6");
