@@ -201,7 +201,8 @@ public class BirdGameLevelBase : MonoBehaviour {
             }
 
             /// LEFT CLICK
-            if ((Input.GetKey(KeyCode.LeftArrow) || mLeftIsPressed) && mBirdState != BirdStateEnum.MovingLeft)
+            // Right wins while both are held.
+            if ((Input.GetKey(KeyCode.LeftArrow) || mLeftIsPressed) && !(Input.GetKey(KeyCode.RightArrow) || mRightIsPressed) && mBirdState != BirdStateEnum.MovingLeft)
             {
                 SetBirdState(BirdStateEnum.MovingLeft);
 

@@ -46,6 +46,7 @@ public class BirdGameSprider : MonoBehaviour {
         if (mStartFunctionFinished) {
             gameObject.transform.localPosition = new Vector2(2f, 0.47f);
             mMoveDirectionLeft = true;
+            gameObject.transform.localScale = new Vector2(1, 1);
             isEnabled = false;
         }
     }

@@ -19,7 +19,7 @@ public class FPSCounter : MonoBehaviour {
         timeleft -= Time.deltaTime; 
         // Adds each frame's instantaneous rate scaled by timeScale. At 60 fps with timeScale 0.5
         // this averages to 30, and a paused game reads 0.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         ++frames;
         if (timeleft <= 0.0)
         {

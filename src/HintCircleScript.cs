@@ -55,7 +55,7 @@ public class HintCircleScript : BHintsBase {
 			Object.Destroy(this.gameObject);
 		} else {
 			// Not yet shown or already faded out, so there is nothing to animate away.
-			if(mState == STATE_ENUM.WaitForStart || mState == STATE_ENUM.End) {
+			if(mState == STATE_ENUM.WaitForStart || mState == STATE_ENUM.Start || mState == STATE_ENUM.End) {
 				Object.Destroy(this.gameObject);
 			} else {
 				if(mState == STATE_ENUM.FadeIn || mState == STATE_ENUM.Working)
@@ -108,6 +108,8 @@ public class HintCircleScript : BHintsBase {
 			
 			if(mTimeCounter >= FADE_TIME) {
 				mState = STATE_ENUM.Working;
+				gameObject.transform.localScale = Vector2.one;
+				mImage.color = new Color(mImage.color.r, mImage.color.g, mImage.color.b, 1f);
 			} else {
 				// increase the scale and rotations
 				float percentComplete = mTimeCounter/FADE_TIME;

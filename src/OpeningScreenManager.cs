@@ -268,6 +268,7 @@ public class OpeningScreenManager : ScreenBaseScript {
         EventManagerScript.Instance.StopListening("event_deepLinkActivated", OnDeepLinkActivated);
         EventManagerScript.Instance.StopListening("event_chapter2Discount", OnChapter2Discount);
         EventManagerScript.Instance.StopListening("event_chapter3Discount", OnChapter3Discount);
+        EventManagerScript.Instance.StopListening("event_languageUpdated", OnLanguageUpdated);
 
         base.OnPrepareToCloseScreen();
     }

@@ -140,9 +140,9 @@ public class PauseMenuScript : MonoBehaviour
 
         mPausePanel.SetActive(false);
 
-		// Both hint buttons start hidden. Callers show them later through ShowHintButtons or the
-		// tutorial.
-		ShowHintButtons(false, false);   
+		// Both hint buttons start hidden unless ShowHintButtons asked for the picture hint before
+		// Start. Callers show them later through ShowHintButtons or the tutorial.
+		ShowHintButtons(false, mHintPicButtonVisible);   
 
         OnLanguageUpdated(null);
 

@@ -133,9 +133,7 @@ public class Screen10Manager : ScreenBaseScript
 				else if(mExitDirection == ExitDirection.Bottom)
 				{
 					Singleton<GameManager>.Instance.screen9State.EnterFrom = GameManager.Screen9State.EnterFromEnum.Top;
-					// This exit passes false as the last argument, while the matching exit from
-					// the right passes true.
-					SendScreenFinishedEvent(false, 10, false);
+					SendScreenFinishedEvent(false, 10, true);
 				}
 			}
 			return;
@@ -252,6 +250,8 @@ public class Screen10Manager : ScreenBaseScript
 				break;
 
 			case SCREEN_STATE.GoDown:
+				ShowONGoingAnimation();
+
 				// Go* cases read mState, which still holds the previous ready state, because
 				// mState is only updated after the switch.
 				if(mState == SCREEN_STATE.ReadyOnBottom)

@@ -48,9 +48,8 @@ public class Screen51GamePositionScript : MonoBehaviour
             mOptionImageTween.Kill();
         }
 
-        // Duration is gauged on the circle image's alpha, not the option image's own, so it
-        // depends on the selection ring's fade state.
-        mOptionImageTween = SelectoinOptionImage.DOFade(1.0f, (1.0f - SelectionCircleImage.color.a) * 0.3f)
+        // Duration is gauged on the option image's own alpha, as the ring's fades are on the ring.
+        mOptionImageTween = SelectoinOptionImage.DOFade(1.0f, (1.0f - SelectoinOptionImage.color.a) * 0.3f)
             .SetDelay(delay);
 
         mState = StateEnum.Optional;
@@ -101,7 +100,7 @@ public class Screen51GamePositionScript : MonoBehaviour
                 mOptionImageTween.Kill();
             }
 
-            mOptionImageTween = SelectoinOptionImage.DOFade(0.0f, SelectionCircleImage.color.a * 0.3f)
+            mOptionImageTween = SelectoinOptionImage.DOFade(0.0f, SelectoinOptionImage.color.a * 0.3f)
                 .SetDelay(delay);
         }
         else if (mState == StateEnum.Occupied)

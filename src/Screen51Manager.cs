@@ -337,7 +337,7 @@ public class Screen51Manager : ScreenBaseScript
                             }
                             else
                             {
-                                mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
+                                mHeroGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Loop;
                                 mHeroGAFMovieClip.setSequence("idle1", true);
                                 mUIOut.SetActive(true);
                                 mUIElevatorButton.SetActive(true);

@@ -310,12 +310,12 @@ public class Screen56Manager : ScreenBaseScript
         {
             mTapeGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
             mTapeGAFMovieClip.setSequence("tape_idle", false);
+            SendGameFlowEventWithCheck(AnalyticsUtils.FLOW__SCREEN56__WON_FRUIT_GAME);
         }
         else
         {
             mTapeGAFMovieClip.settings.wrapMode = GAFInternal.Core.GAFWrapMode.Once;
             mTapeGAFMovieClip.setSequence("burp_food_finish", false);
-            SendGameFlowEventWithCheck(AnalyticsUtils.FLOW__SCREEN56__WON_FRUIT_GAME);
         }
 
         // The boss intro and the enter event happen only on the first visit. Later visits enter

@@ -215,7 +215,7 @@ public class Screen57Manager : ScreenBaseScript
                     mUIOutLeft.SetActive(true);
                     break;
                 case SCREEN_STATE.GoRight:
-                    HideOnGoingAnimation();
+                    ShowONGoingAnimation();
 
                     mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
                     mHeroGAFMovieClip.setSequence("idle_to_out", true);

@@ -267,10 +267,9 @@ public class Screen7Manager : ScreenBaseScript
 				mThreeGAFMovieClip.setSequence("wrong", true);
 
 				mBubblesBGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-				// After a wrong answer, the out sequence is the one not matched to the current
-				// type, the reverse of the "V" branch below; the bubbles handler treats both names
-				// alike.
-				if (mCurrentRiddleType == RiddleClass.TypeRiddle.Coupls)
+				// The out sequence matches the current type, as in the "V" branch below; the
+				// bubbles handler treats both names alike.
+				if (mCurrentRiddleType == RiddleClass.TypeRiddle.Forth)
 				{
 					mBubblesBGAFMovieClip.setSequence("riddle_out", true);
 				}

@@ -399,15 +399,15 @@ public class ScreensManager : Singleton<ScreensManager>
         {
             UnloadScreen(mScreens[36]);
             UnloadScreen(mScreens[37]);
-            UnloadScreen(mScreens[38]);
             mScreens[36] = null;
             mScreens[37] = null;
-            mScreens[38] = null;
         }
         else if (SceneManager.GetActiveScene().name == "Scene12")
         {
+            UnloadScreen(mScreens[38]);
             UnloadScreen(mScreens[39]);
             UnloadScreen(mScreens[40]);
+            mScreens[38] = null;
             mScreens[39] = null;
             mScreens[40] = null;
         }
