@@ -688,13 +688,18 @@ public class PauseMenuScript : MonoBehaviour
                 {
                     loadingImageIndex = 20;
                 }
-                else if (screenIndex > 40 && Singleton<GameManager>.Instance.screen52State.firstTimeOnScreen && !Singleton<GameManager>.Instance.screen52State.workerTookABreak)
+                else if (screenIndex <= 40)
                 {
-                    // Random.Range(16, 24) picks from 16 to 23. The branch below also allows
+                    // The menu, chapter 1's first screens and no screen at all have no picture.
+                    loadingImageIndex = 0;
+                }
+                else if (Singleton<GameManager>.Instance.screen52State.firstTimeOnScreen && !Singleton<GameManager>.Instance.screen52State.workerTookABreak)
+                {
+                    // Random.Range(16, 24) picks from 16 to 23. The else branch below also allows
                     // 24, which is only reachable once this condition is false.
                     loadingImageIndex = Random.Range(16, 24);
                 }
-                else if (screenIndex > 40)
+                else
                 {
                     loadingImageIndex = Random.Range(16, 25);
                 }
