@@ -57,7 +57,7 @@ public class BirdGameLevelBase : MonoBehaviour {
     /// </summary>
     private bool mLeftIsPressed;
     private bool mRightIsPressed;
-    private bool mUptIsPressed;
+    private bool mUpIsPressed;
 
     /// <summary>
     /// One-shot release flags. Update clears them once the release has been handled.
@@ -158,7 +158,7 @@ public class BirdGameLevelBase : MonoBehaviour {
             // Both the key press and the UI flag trigger a jump. The UI flag is consumed even when
             // a jump is refused mid-air, so a tap made in the air does not carry over to the
             // landing.
-            if (Input.GetKeyDown(KeyCode.UpArrow) || mUptIsPressed) {
+            if (Input.GetKeyDown(KeyCode.UpArrow) || mUpIsPressed) {
                 Debug.Log("Key down");
                 // Only one jump is allowed until a floor or elevator contact clears the jumping
                 // flag.
@@ -167,7 +167,7 @@ public class BirdGameLevelBase : MonoBehaviour {
                     mBirdRigidbody.AddForce(Vector2.up * BIRD_JUMP_FORCE);
                     AudioManager.Instance.PlaySound(AudioManager.Sound_birdgame_jump);
                 }
-                mUptIsPressed = false;
+                mUpIsPressed = false;
             }
 
             /// RIGHT CLICK
@@ -492,7 +492,7 @@ public class BirdGameLevelBase : MonoBehaviour {
 
     public virtual void OnUIUpButtonDown()
     {
-        mUptIsPressed = true;
+        mUpIsPressed = true;
     }
 
     /// <summary>

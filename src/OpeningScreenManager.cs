@@ -316,13 +316,13 @@ public class OpeningScreenManager : ScreenBaseScript {
                 // saving points 46, 45, 27 and 10. Any other index resumes with whatever screen
                 // state is currently in memory.
                 if (GameManager.Instance.playerData.general.lastScreenPlayed == 46) {
-                    RetrieveScreen46Save7State();
+                    RetrieveScreen46SaveState();
                 }
                 else if (GameManager.Instance.playerData.general.lastScreenPlayed == 45) {
-                    RetrieveScreen45Save7State();
+                    RetrieveScreen45SaveState();
                 }
                 else if (GameManager.Instance.playerData.general.lastScreenPlayed == 27) {
-                    RetrieveScreen26Save7State();
+                    RetrieveScreen26SaveState();
                 }
                 else if (GameManager.Instance.playerData.general.lastScreenPlayed == 10) {
                     RetrieveScreen9SaveState();
@@ -446,7 +446,7 @@ public class OpeningScreenManager : ScreenBaseScript {
         mCloseScreenReason = CloseScreenReasonEnum.IgnoreBecauseOfGameStart;
 
         if (lScreenToLoad == 27) {
-            RetrieveScreen26Save7State();
+            RetrieveScreen26SaveState();
         }
         else if (lScreenToLoad == 10) {
             RetrieveScreen9SaveState();
@@ -482,10 +482,10 @@ public class OpeningScreenManager : ScreenBaseScript {
         mCloseScreenReason = CloseScreenReasonEnum.IgnoreBecauseOfGameStart;
 
         if (lScreenToLoad == 46) {
-            RetrieveScreen46Save7State();
+            RetrieveScreen46SaveState();
         }
         else if (lScreenToLoad == 45) {
-            RetrieveScreen45Save7State();
+            RetrieveScreen45SaveState();
         }
 
         SendScreenFinishedEvent(false, lScreenToLoad, false);
@@ -517,7 +517,7 @@ public class OpeningScreenManager : ScreenBaseScript {
     /// Rebuilds the solved state of the screens leading to 46 and gives back the bicycle item,
     /// because that state is not loaded from the save.
     /// </summary>
-    private void RetrieveScreen46Save7State() {
+    private void RetrieveScreen46SaveState() {
         GameManager.Instance.screen41State.baterryIsIn = true;
         GameManager.Instance.screen41State.numbersGameWon = true;
 
@@ -556,7 +556,7 @@ public class OpeningScreenManager : ScreenBaseScript {
     /// <summary>
     /// Screen 45 needs only screen 41's puzzle marked as done.
     /// </summary>
-    private void RetrieveScreen45Save7State() {
+    private void RetrieveScreen45SaveState() {
         GameManager.Instance.screen41State.baterryIsIn = true;
         GameManager.Instance.screen41State.numbersGameWon = true;
     }
@@ -564,7 +564,7 @@ public class OpeningScreenManager : ScreenBaseScript {
     /// <summary>
     /// Marks screens 7 to 10 and 26 as visited and solved so the saving point resumes consistently.
     /// </summary>
-    private void RetrieveScreen26Save7State(){
+    private void RetrieveScreen26SaveState(){
 
         GameManager.Instance.screen26State.firstTimeOnScreen = false;
 
@@ -657,7 +657,7 @@ public class OpeningScreenManager : ScreenBaseScript {
                         lScreenToLoadChapter2 = 8;
                     }
                     if (lScreenToLoadChapter2 == 27) {
-                        RetrieveScreen26Save7State();
+                        RetrieveScreen26SaveState();
                     }
                     else if (lScreenToLoadChapter2 == 10) {
                         RetrieveScreen9SaveState();
@@ -676,10 +676,10 @@ public class OpeningScreenManager : ScreenBaseScript {
                         lScreenToLoadChapter3 = 44;
                     }
                     if (lScreenToLoadChapter3 == 46) {
-                        RetrieveScreen46Save7State();
+                        RetrieveScreen46SaveState();
                     }
                     else if (lScreenToLoadChapter3 == 45) {
-                        RetrieveScreen45Save7State();
+                        RetrieveScreen45SaveState();
                     }
 
                     SendScreenFinishedEvent(false, lScreenToLoadChapter3, false);
@@ -851,7 +851,7 @@ public class OpeningScreenManager : ScreenBaseScript {
 
         Button lButton8Comp = GameObject.Find("SettingsButton8").GetComponent<Button>();
         lButton8Comp.onClick.AddListener(() => {
-            RetrieveScreen26Save7State();
+            RetrieveScreen26SaveState();
             PrepareDevScreenHelper(27);
         });
 
@@ -884,13 +884,13 @@ public class OpeningScreenManager : ScreenBaseScript {
 
         Button lButton14Comp = GameObject.Find("SettingsButton14").GetComponent<Button>();
         lButton14Comp.onClick.AddListener(() => {
-            RetrieveScreen45Save7State();
+            RetrieveScreen45SaveState();
             PrepareDevScreenHelper(45);
         });
 
         Button lButton15Comp = GameObject.Find("SettingsButton15").GetComponent<Button>();
         lButton15Comp.onClick.AddListener(() => {
-            RetrieveScreen46Save7State();
+            RetrieveScreen46SaveState();
             PrepareDevScreenHelper(46);
         });
 

@@ -221,12 +221,12 @@ public class Screen42Manager : ScreenBaseScript {
 			ShowLoseGUI(movieClip.sequenceIndexToName(movieClip.getCurrentSequenceIndex()) == "right");
 	    // One handler serves all three heroes. Branches that start with m...GAFMovieClip act on a
 	    // fixed clip no matter which clip finished; the shake branches act on the clip passed in.
-	    mHero1GAFMovieClip.on_stop_play += OnHeroGAGMovieStopPlay;
-	    mHero2GAFMovieClip.on_stop_play += OnHeroGAGMovieStopPlay;
-	    mHero3GAFMovieClip.on_stop_play += OnHeroGAGMovieStopPlay;
-	    mBoss1GAFMovieClip.on_stop_play += OnBossGAGMovieStopPlay;
-	    mBoss2GAFMovieClip.on_stop_play += OnBossGAGMovieStopPlay;
-	    mBoss3GAFMovieClip.on_stop_play += OnBossGAGMovieStopPlay;
+	    mHero1GAFMovieClip.on_stop_play += OnHeroGAFMovieStopPlay;
+	    mHero2GAFMovieClip.on_stop_play += OnHeroGAFMovieStopPlay;
+	    mHero3GAFMovieClip.on_stop_play += OnHeroGAFMovieStopPlay;
+	    mBoss1GAFMovieClip.on_stop_play += OnBossGAFMovieStopPlay;
+	    mBoss2GAFMovieClip.on_stop_play += OnBossGAFMovieStopPlay;
+	    mBoss3GAFMovieClip.on_stop_play += OnBossGAFMovieStopPlay;
 
 		mScreenIndex = 43;
 
@@ -237,12 +237,12 @@ public class Screen42Manager : ScreenBaseScript {
 	}
 
 	// Change show/hide object
-	private void HandleCharactersOnBoatWhenReachOtherSide(bool reachedRightSide) {
+	private void HandleCharactersOnBoatWhenReachOtherSide(bool reachedLeftSide) {
 		// Clearing this here lets the move button work again once the passengers have left.
 		mStateBoatIsMoving = false;
 
 		// Play boat idle
-		string boat = reachedRightSide ? "boat2" : "boat1";
+		string boat = reachedLeftSide ? "boat2" : "boat1";
 		mBoatGAFMovieClip.settings.wrapMode 
 			= GAFWrapMode.Loop;
 		mBoatGAFMovieClip.setSequence($"{boat}_idle", true);
@@ -381,7 +381,7 @@ public class Screen42Manager : ScreenBaseScript {
 	/// assignments show which name belongs to which clip. For example, "hero1ToBoat1_*" and
 	/// "chair*_toHero1" and "chair*_toHero4" update mHero3.
 	/// </summary>
-	private void OnHeroGAGMovieStopPlay(IGAFMovieClip movieClip) {
+	private void OnHeroGAFMovieStopPlay(IGAFMovieClip movieClip) {
 		string sequence =
 			movieClip.sequenceIndexToName(movieClip.getCurrentSequenceIndex());
 
@@ -624,11 +624,11 @@ public class Screen42Manager : ScreenBaseScript {
 	}
 
 	/// <summary>
-	/// The boss counterpart of OnHeroGAGMovieStopPlay. Numbers 1 to 3 in names are right-bank
+	/// The boss counterpart of OnHeroGAFMovieStopPlay. Numbers 1 to 3 in names are right-bank
 	/// positions and 4 to 6 are left-bank positions, for example "boss4ToBoat2_*" and
 	/// "chair*_toBoss4" both belong to mBoss1.
 	/// </summary>
-	void OnBossGAGMovieStopPlay(IGAFMovieClip movieClip) {
+	void OnBossGAFMovieStopPlay(IGAFMovieClip movieClip) {
 		string sequence =
 			movieClip.sequenceIndexToName(movieClip.getCurrentSequenceIndex());
 
@@ -1314,45 +1314,43 @@ public class Screen42Manager : ScreenBaseScript {
 			// "boat_left*".
 			boatMoveDirection += (!mStateBoatPositionIsRight ? "right" : "left");
 
-			// These flags depend on seat, not on which character. "hero1IsOnBoat" means some hero
-			// holds the left seat and "hero2IsOnBoat" means some hero holds the right seat; the
-			// boss flags work the same way.
-			bool hero1IsOnBoat =
+			// These flags depend on seat, not on which character.
+			bool heroOnLeftSeat =
 				mHero1CharacterState == CharacterStateEnum.BoatChairLeft ||
 				mHero2CharacterState == CharacterStateEnum.BoatChairLeft ||
 				mHero3CharacterState == CharacterStateEnum.BoatChairLeft;
-			bool hero2IsOnBoat =
+			bool heroOnRightSeat =
 				mHero1CharacterState == CharacterStateEnum.BoatChairRight ||
 				mHero2CharacterState == CharacterStateEnum.BoatChairRight ||
 				mHero3CharacterState == CharacterStateEnum.BoatChairRight;
-			bool boss1IsOnBoat =
+			bool bossOnLeftSeat =
 				mBoss1CharacterState == CharacterStateEnum.BoatChairLeft ||
 				mBoss2CharacterState == CharacterStateEnum.BoatChairLeft ||
 				mBoss3CharacterState == CharacterStateEnum.BoatChairLeft;
-			bool boss2IsOnBoat =
+			bool bossOnRightSeat =
 				mBoss1CharacterState == CharacterStateEnum.BoatChairRight ||
 				mBoss2CharacterState == CharacterStateEnum.BoatChairRight ||
 				mBoss3CharacterState == CharacterStateEnum.BoatChairRight;
 			// With two passengers, the suffix 1 to 4 is chosen by which seats hold heroes.
 			// Example: a boss on the left and a hero on the right gives "1".
 			if (ChairsInBoatAccupied == 2) {
-				if (!hero1IsOnBoat && hero2IsOnBoat) {
+				if (!heroOnLeftSeat && heroOnRightSeat) {
 					boatMoveDirection += "1";
-				} else if (hero1IsOnBoat && hero2IsOnBoat) {
+				} else if (heroOnLeftSeat && heroOnRightSeat) {
 					boatMoveDirection += "2";
-				} else if (!hero1IsOnBoat && !hero2IsOnBoat) {
+				} else if (!heroOnLeftSeat && !heroOnRightSeat) {
 					boatMoveDirection += "3";
-				} else if (hero1IsOnBoat && !hero2IsOnBoat) {
+				} else if (heroOnLeftSeat && !heroOnRightSeat) {
 					boatMoveDirection += "4";
 				}
 			} else {
-				if (hero1IsOnBoat) {
+				if (heroOnLeftSeat) {
 					boatMoveDirection += (!mStateBoatPositionIsRight ? "6" : "5");
-				} else if (hero2IsOnBoat) {
+				} else if (heroOnRightSeat) {
 					boatMoveDirection += (!mStateBoatPositionIsRight ? "7" : "7");
-				} else if (boss1IsOnBoat) {
+				} else if (bossOnLeftSeat) {
 					boatMoveDirection += (!mStateBoatPositionIsRight ? "5" : "6");
-				} else if (boss2IsOnBoat) {
+				} else if (bossOnRightSeat) {
 					boatMoveDirection += (!mStateBoatPositionIsRight ? "8" : "8");
 				}
 			}
@@ -1485,7 +1483,7 @@ public class Screen42Manager : ScreenBaseScript {
 				mHero1GAFMovieClip.settings.wrapMode 
 					= GAFWrapMode.Once;
 				// mUIRightHero1Image drives mHero1 with "hero3*" names. These must match the
-				// branches in OnHeroGAGMovieStopPlay that set mHero1's state.
+				// branches in OnHeroGAFMovieStopPlay that set mHero1's state.
 				mHero1GAFMovieClip.setSequence("hero3ToBoat1_chair1", true);
 			} else if (IsBoatLeftSeatOccupied()) {
 				mHero1GAFMovieClip.settings.wrapMode 
@@ -1821,7 +1819,7 @@ public class Screen42Manager : ScreenBaseScript {
 			if (ChairsInBoatAccupied == 0) {
 				mBoss3GAFMovieClip.settings.wrapMode 
 					= GAFWrapMode.Once;
-				// This must use the "bos3" spelling matched in OnBossGAGMovieStopPlay, or the
+				// This must use the "bos3" spelling matched in OnBossGAFMovieStopPlay, or the
 				// state never changes when the animation ends.
 				mBoss3GAFMovieClip.setSequence("bos3ToBoat1_chair1", true);
 			} else if (IsBoatLeftSeatOccupied()) {

@@ -38,8 +38,8 @@ public class Screen53Manager : ScreenBaseScript {
 
 	private GAFBakedMovieClip mHeroGAFMovieClip;
 	private GAFBakedMovieClip mCloudsGAFMovieClip;
-	private GAFBakedMovieClip mCumbAFMovieClip;
-	private GAFBakedMovieClip mRatachAFMovieClip;
+	private GAFBakedMovieClip mCumbGAFMovieClip;
+	private GAFBakedMovieClip mRatachGAFMovieClip;
 
 	private GameObject mUIOutLeft;
 	private GameObject mUIOutRight;
@@ -64,8 +64,8 @@ public class Screen53Manager : ScreenBaseScript {
 
 		mHeroGAFMovieClip = GameObject.Find ("hero53b_baked").GetComponent<GAFBakedMovieClip> ();
 		mCloudsGAFMovieClip = GameObject.Find ("clouds53_baked").GetComponent<GAFBakedMovieClip> ();
-		mCumbAFMovieClip = GameObject.Find ("cumb53d_baked").GetComponent<GAFBakedMovieClip> ();
-		mRatachAFMovieClip = GameObject.Find ("ratach53b_baked").GetComponent<GAFBakedMovieClip> ();
+		mCumbGAFMovieClip = GameObject.Find ("cumb53d_baked").GetComponent<GAFBakedMovieClip> ();
+		mRatachGAFMovieClip = GameObject.Find ("ratach53b_baked").GetComponent<GAFBakedMovieClip> ();
 
 		mHeroGAFMovieClip.on_stop_play += (IGAFMovieClip movieClip) => {
 			string sequenceName = movieClip.sequenceIndexToName (movieClip.getCurrentSequenceIndex ());
@@ -121,7 +121,7 @@ public class Screen53Manager : ScreenBaseScript {
 			}
 		};
 
-		mRatachAFMovieClip.on_stop_play += (GAFInternal.Core.IGAFMovieClip movieClip) => {
+		mRatachGAFMovieClip.on_stop_play += (GAFInternal.Core.IGAFMovieClip movieClip) => {
 			string sequenceName = movieClip.sequenceIndexToName (movieClip.getCurrentSequenceIndex ());
 			if (sequenceName == "break") {
 				Singleton<GameManager>.Instance.screen52State.enterFrom = GameManager.Screen52State.EnterFromEnum.ShowBreakEnd;
@@ -250,16 +250,16 @@ public class Screen53Manager : ScreenBaseScript {
 			case SCREEN_STATE.HandleCumb:
 				ShowONGoingAnimation ();
 				if (Singleton<GameManager>.Instance.screen53State.ropeConnected) {
-					mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mCumbAFMovieClip.setSequence ("cuc_hello2", true);
+					mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mCumbGAFMovieClip.setSequence ("cuc_hello2", true);
 					mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 					mHeroGAFMovieClip.setSequence ("cuc_hello2", true);
 
 					Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_cuc_hello2);
 				}
 				else {
-					mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mCumbAFMovieClip.setSequence ("cuc_hello3", true);
+					mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mCumbGAFMovieClip.setSequence ("cuc_hello3", true);
 					mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 					mHeroGAFMovieClip.setSequence ("cuc_hello3", true);
 
@@ -272,23 +272,23 @@ public class Screen53Manager : ScreenBaseScript {
 					if (Singleton<GameManager>.Instance.screen54State.solvedSafe) {
 						mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 						mHeroGAFMovieClip.setSequence ("hero_ratach_break2", true);
-						mRatachAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-						mRatachAFMovieClip.setSequence ("hero_ratach_break2", true);
+						mRatachGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+						mRatachGAFMovieClip.setSequence ("hero_ratach_break2", true);
 
 						Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_hero_ratach_break2);
 					} else {
 						mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 						mHeroGAFMovieClip.setSequence ("hero_ratach_break", true);
-						mRatachAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-						mRatachAFMovieClip.setSequence ("hero_ratach_break", true);
+						mRatachGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+						mRatachGAFMovieClip.setSequence ("hero_ratach_break", true);
 
 						Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_hero_ratach_break);
 					}
 				} else if(Singleton<ItemsManager>.Instance.HaveItem(ItemsManager.GAME_ITEMS.S51_Bar1) && Singleton<ItemsManager>.Instance.HaveItem(ItemsManager.GAME_ITEMS.S51_Bar2)) {
 					mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 					mHeroGAFMovieClip.setSequence ("hero_ratach3", true);
-					mRatachAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mRatachAFMovieClip.setSequence ("hero_ratach3", true);
+					mRatachGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mRatachGAFMovieClip.setSequence ("hero_ratach3", true);
 
 					Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_hero_ratach3);
 
@@ -296,8 +296,8 @@ public class Screen53Manager : ScreenBaseScript {
 				} else {
 					mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 					mHeroGAFMovieClip.setSequence ("hero_ratach_2", true);
-					mRatachAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mRatachAFMovieClip.setSequence ("hero_ratach_2", true);
+					mRatachGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mRatachGAFMovieClip.setSequence ("hero_ratach_2", true);
 
 					Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_hero_ratach_2);
 				}
@@ -345,8 +345,8 @@ public class Screen53Manager : ScreenBaseScript {
 					RopeRightNoWork.SetActive (false);
 					mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 					mHeroGAFMovieClip.setSequence ("rope_no", true);
-					mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mCumbAFMovieClip.setSequence ("rope_no", true);
+					mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mCumbGAFMovieClip.setSequence ("rope_no", true);
 
 					Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_rope_no);
 				}
@@ -356,43 +356,43 @@ public class Screen53Manager : ScreenBaseScript {
 				mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 				mHeroGAFMovieClip.setSequence ("left_idle1", false);
 				if (Singleton<GameManager>.Instance.screen53State.ropeConnected) {
-					mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mCumbAFMovieClip.setSequence ("break", true);
+					mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mCumbGAFMovieClip.setSequence ("break", true);
 
 					Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_break);
 
 				} else {
-					mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mCumbAFMovieClip.setSequence ("break_no_rope", true);
+					mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mCumbGAFMovieClip.setSequence ("break_no_rope", true);
 
 					Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_break_no_rope);
 				}
-				mRatachAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-				mRatachAFMovieClip.setSequence ("break", true);
+				mRatachGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+				mRatachGAFMovieClip.setSequence ("break", true);
 				break;
 			case SCREEN_STATE.ShowBackToWork:
 				ShowONGoingAnimation ();
 				mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 				mHeroGAFMovieClip.setSequence ("left_idle1", false);
 				if (Singleton<GameManager>.Instance.screen53State.ropeConnected) {
-					mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mCumbAFMovieClip.setSequence ("back_to_work_rope", true);
+					mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mCumbGAFMovieClip.setSequence ("back_to_work_rope", true);
 
 					Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_back_to_work_rope);
 
 				} else {
-					mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mCumbAFMovieClip.setSequence ("back_to_work_no_rope", true);
+					mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mCumbGAFMovieClip.setSequence ("back_to_work_no_rope", true);
 
 					Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_back_to_work_no_rope);
 				}
 				if (Singleton<GameManager>.Instance.screen53State.ratachDropedCoin) {
-					mRatachAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mRatachAFMovieClip.setSequence("ratach_back_to_work", true);
+					mRatachGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mRatachGAFMovieClip.setSequence("ratach_back_to_work", true);
 				}
 				else {
-					mRatachAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-					mRatachAFMovieClip.setSequence("ratach_back_to_work_coin", true);					
+					mRatachGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+					mRatachGAFMovieClip.setSequence("ratach_back_to_work_coin", true);					
 				}
 				break;
 			case SCREEN_STATE.AskForCumbCoin:
@@ -400,8 +400,8 @@ public class Screen53Manager : ScreenBaseScript {
 				Coin1.SetActive (false);
 				mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 				mHeroGAFMovieClip.setSequence ("cuc_break_coin", true);
-				mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-				mCumbAFMovieClip.setSequence ("cuc_break_coin", true);
+				mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+				mCumbGAFMovieClip.setSequence ("cuc_break_coin", true);
 
 				SendGameFlowEventWithCheck (AnalyticsUtils.FLOW__SCREEN53__TAKE_COIN1, 0);
 
@@ -423,8 +423,8 @@ public class Screen53Manager : ScreenBaseScript {
 				ShowONGoingAnimation ();
 				mHeroGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
 				mHeroGAFMovieClip.setSequence ("phone_down", true);
-				mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
-				mCumbAFMovieClip.setSequence ("phone_down", true);	
+				mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Once;
+				mCumbGAFMovieClip.setSequence ("phone_down", true);	
 
 				Singleton<AudioManager>.Instance.PlaySound (AudioManager.Sound_s53_sky_3_phone_down);
 
@@ -449,20 +449,20 @@ public class Screen53Manager : ScreenBaseScript {
 
 	private void HandleWorkersIdle() {
 		if (Singleton<GameManager>.Instance.screen52State.workersAreInBrake) {
-			mRatachAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
-			mRatachAFMovieClip.setSequence ("break_idle", true);
-			mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
-			mCumbAFMovieClip.setSequence ("break_idle", true);
+			mRatachGAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
+			mRatachGAFMovieClip.setSequence ("break_idle", true);
+			mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
+			mCumbGAFMovieClip.setSequence ("break_idle", true);
 		} else {
-			mRatachAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
-			mRatachAFMovieClip.setSequence ("work_idle", true);
+			mRatachGAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
+			mRatachGAFMovieClip.setSequence ("work_idle", true);
 			if (Singleton<GameManager>.Instance.screen53State.ropeConnected) {
-				mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
-				mCumbAFMovieClip.setSequence ("work_idle", true);
+				mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
+				mCumbGAFMovieClip.setSequence ("work_idle", true);
 			}
 			else {
-				mCumbAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
-				mCumbAFMovieClip.setSequence ("work_idle_no_rope", true);
+				mCumbGAFMovieClip.settings.wrapMode = GAFWrapMode.Loop;
+				mCumbGAFMovieClip.setSequence ("work_idle_no_rope", true);
 			}
 		}
 	}

@@ -90,11 +90,11 @@ public class Screen54SafeScript : MonoBehaviour {
 
         // eulerAngles.z is read back in the range 0 to 360, so positions run 0 to 12, with 12 and
         // 0 the same spot.
-        float perText = mWheelImage.transform.eulerAngles.z;
-        float num = perText / 30;
+        float wheelAngle = mWheelImage.transform.eulerAngles.z;
+        float wheelSteps = wheelAngle / 30;
         // Snaps to the nearest 30-degree step, e.g. 100 degrees gives 3.33, rounded to 3, and the
         // wheel is set to 90.
-        int safeRotationNumber = (int)Mathf.Round(num);
+        int safeRotationNumber = (int)Mathf.Round(wheelSteps);
         Debug.Log("safeNum: " + safeRotationNumber);
 
         mWheelImage.transform.eulerAngles = new Vector3(0, 0, 30 * safeRotationNumber);

@@ -528,8 +528,8 @@ public class Screen7Manager : ScreenBaseScript
 					Singleton<EventManagerScript>.Instance.StartListening("event__ucPart2P", OnUserCompletedPart2Purchuase);
 					
 					GameObject UIObject = Object.Instantiate(Resources.Load("BuyMoreContentCanvas", typeof(GameObject))) as GameObject;
-					BuyMoreContentCanvasScript theCript = UIObject.GetComponent<BuyMoreContentCanvasScript>();
-					theCript.mChapter = BuyMoreContentCanvasScript.ChapterTypeEnum.Chapter2;
+					BuyMoreContentCanvasScript buyMoreContentScript = UIObject.GetComponent<BuyMoreContentCanvasScript>();
+					buyMoreContentScript.mChapter = BuyMoreContentCanvasScript.ChapterTypeEnum.Chapter2;
 
 					// The chained state is applied only after mState is set, so this recursive
 					// call sees ReadyOnScreen as the previous state.

@@ -228,7 +228,7 @@ public class ScreenBaseScript : MonoBehaviour
             }
 
             OnUIPress(d.pointerPress.gameObject);
-            Singleton<ScreensManager>.Instance.ShowGoodIClick(d.position);
+            Singleton<ScreensManager>.Instance.ShowGoodUIClick(d.position);
 		}
 	}
 

@@ -1111,7 +1111,7 @@ public class ScreensManager : Singleton<ScreensManager>
         mGameMenuCanvasAnimator.Play("CheckPointNoTextAnimation", 2, 0);
     }
     
-    public void ShowGoodIClick(Vector3 position)
+    public void ShowGoodUIClick(Vector3 position)
     {
         if (mGoodUICircleImage == null)
         {
