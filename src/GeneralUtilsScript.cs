@@ -103,7 +103,6 @@ public class GeneralUtilsScript : MonoBehaviour {
 	}
 
 	public static Color GetColorTransparent(Color originalColor) {
-		Color c = new Color (originalColor.r, originalColor.g, originalColor.b, 0f);
-		return c;
+		return new Color (originalColor.r, originalColor.g, originalColor.b, 0f);
 	}
 }

@@ -41,9 +41,7 @@ public class RUSureQuitMessageCanvasScript : PopupBaseScript
 
 	public static void ShowPopup()
 	{
-		GameObject					popupInst;
-
-		popupInst 					= Instantiate(Resources.Load("RUSureQuitMessageCanvas", typeof(GameObject))) as GameObject;
+		Instantiate(Resources.Load("RUSureQuitMessageCanvas", typeof(GameObject)));
 	}
 
 

@@ -92,7 +92,6 @@ public class RateUsCanvasScript : PopupBaseScript
 	/// </summary>
 	public static bool ShowRateUsDialogIfNeeded() 
 	{
-		GameObject go;
 		bool res;
 
 		res = !Singleton<GameManager>.Instance.playerData.rateUs.doNotShowAgain;
@@ -100,7 +99,7 @@ public class RateUsCanvasScript : PopupBaseScript
 		if(res) {
 			Debug.Log("Showing rate us box");
 
-			go = Instantiate(Resources.Load("RateUsCanvas", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("RateUsCanvas", typeof(GameObject)));
 		}
 		else {
 			Debug.Log("Not showing rate us box");

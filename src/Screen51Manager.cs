@@ -848,9 +848,7 @@ public class Screen51Manager : ScreenBaseScript
 
     public override int GetPicHintIndex(bool activated)
     {
-        int result = 0;
-
-        return result;
+        return 0;
     }
 
     /// <summary>

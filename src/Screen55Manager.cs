@@ -202,9 +202,7 @@ public class Screen55Manager : ScreenBaseScript {
     // HINTS
     public override int GetPicHintIndex(bool activated)
     {
-        int index = 0;
-
-        return index;
+        return 0;
     }
 
 

@@ -380,7 +380,6 @@ public class Screen57Manager : ScreenBaseScript
     public override int GetPicHintIndex(bool activated)
     {
         // This screen always reports picture hint index 0, whatever the activated flag is.
-        int hintIndex = 0;
-        return hintIndex;
+        return 0;
     }
 }

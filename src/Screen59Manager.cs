@@ -317,9 +317,7 @@ public class Screen59Manager : ScreenBaseScript
     // event of ScreenBaseScript
     public override int GetPicHintIndex(bool activated)
     {
-        int lResult = 0;
-
-        return lResult;
+        return 0;
     }
 
     //---------------------------------------------------------------------------------------

@@ -412,8 +412,6 @@ public class Screen60Manager : ScreenBaseScript
 
 	override public int GetPicHintIndex(bool activated)
 	{
-		int arrayIndex = 0;
-
-		return arrayIndex;
+		return 0;
 	}
 }

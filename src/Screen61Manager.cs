@@ -444,8 +444,6 @@ public class Screen61Manager : ScreenBaseScript
 
 	override public int GetPicHintIndex(bool activated)
 	{
-		int arrayIndex = 0;
-
-		return arrayIndex;
+		return 0;
 	}
 }

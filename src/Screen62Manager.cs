@@ -563,9 +563,7 @@ public class Screen62Manager : ScreenBaseScript
 	
 	public override int GetPicHintIndex(bool activated)
 	{
-		int result = 0;
-
-		return result;
+		return 0;
 	}
 
 	public void OnUIEndScreenClicked()

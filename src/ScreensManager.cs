@@ -79,7 +79,7 @@ public class ScreensManager : Singleton<ScreensManager>
             
             // The seed is the millisecond part of the current time, so it is always between 0 and
             // 999.
-            UnityEngine.Random.InitState((int)DateTime.Now.Millisecond);
+            UnityEngine.Random.InitState(DateTime.Now.Millisecond);
             
             string currentLanguage;
             if (PlayerPrefs.HasKey("selectedLanguage"))
