@@ -71,6 +71,6 @@ namespace GAF.Core
     }
 }
 
-namespace GAF.Assets { public class GAFAsset : ScriptableObjectStandIn { } public class ScriptableObjectStandIn { } }
+namespace GAF.Assets { public class GAFAsset { } }
 namespace GAF.Events { public class GAFEventStandIn { } }
 namespace GAF { public class GAFStandIn { } }
